@@ -1,0 +1,6 @@
+public enum ePageView
+{
+	pageview1,
+	pageview2,
+	pageview3
+}

@@ -1,0 +1,11 @@
+public enum eSocialAdapter
+{
+	Test,
+	Facebook,
+	Twitter,
+	LINE,
+	WeChat,
+	GameCenter,
+	GooglePlayServices,
+	Kongregate
+}

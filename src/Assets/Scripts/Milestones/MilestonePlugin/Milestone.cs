@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Milestone : MonoBehaviour
+{
+    void Start()
+    {
+    
+    }
+    
+    void Update()
+    {
+    
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class RoadTriggerObject : MonoBehaviour 
+{
+	public virtual void Play()
+	{
+
+	}
+
+	public virtual void Reset()
+	{
+
+	}
+}
