@@ -1,6 +1,4 @@
 using UnityEngine;
-using Missions;
-using Hellfire;
 
 
 public class GarageScene : MonoBehaviour{
@@ -24,6 +22,7 @@ public class GarageScene : MonoBehaviour{
 		this.vehicle.transform.position = new Vector3(0, 0, 0);
 		this.vehicle.transform.eulerAngles = new Vector3(0,-90f,0);
 		this.vehicle.InitInGarage();
+		RefreshWeapon();
 		
 	}
 	public void RefreshWeapon()
@@ -35,6 +34,8 @@ public class GarageScene : MonoBehaviour{
 		}
 		if(CGame.Instance.player.SelectedWeaponID==Weapon.eWeaponID.None)
 			CGame.Instance.player.SelectedWeaponID = Weapon.eWeaponID.MachineGun;
+		this.weapon = GameObject.Instantiate(CGame.Instance.GetWeaponPrefab(CGame.Instance.player.SelectedWeaponID)) as Weapon;
+		this.vehicle.SetWeapon(this.weapon);
 	}
 	
 	public Vector3 GetWeaponPosition()

@@ -53,6 +53,8 @@ public class Vehicle : MonoBehaviour {
 		ANY
 	};
 
+	public enum eUpgradeType { Engine = 0, Armor = 1, Fuel = 2 };
+
     #region vehicles
     public class VehicleParams {
 	   	public eVehicleID ID;
@@ -842,8 +844,8 @@ public class Vehicle : MonoBehaviour {
 		    if(ro.zombie.isStorming) return;
 			
 			ParticleManager.Instance.MakeParticle( 
-				CGame.Instance.player.IsBloodEnabled ? ParticleManager.eParticleType.fxBloodplat : 
-													  ParticleManager.eParticleType.fxGiblet, 
+				CGame.Instance.player.IsBloodEnabled ? ParticleManager.eParticleType.fxZombieHitRed : 
+													  ParticleManager.eParticleType.fxZombieHitGreen, 
 				ro.transform.position + Vector3.up, 
 				transform.rotation, 
 				1, 

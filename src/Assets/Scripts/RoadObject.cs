@@ -42,6 +42,14 @@ public class RoadObject : MonoBehaviour {
 		MIN_FAKETARGET = 401,
 		fake_target,
 		MAX_FAKETARGET = 403,
+		none = MIN_ZOMBIE,
+		roadblock_spikestrips = MAX_ZOMBIE,
+		roadblock_explodingbarrel = MIN_EXPLOSIVE,
+		roadblock_weakbarrier = MAX_EXPLOSIVE,
+		powerup_diesel_replacement = MIN_POWERUP,
+		police_camera = MAX_POWERUP,
+		MIN_PICKUP = MIN_POWERUP,
+		MAX_PICKUP = MAX_POWERUP,
 	}
 
 	Transform tr;

@@ -81,7 +81,7 @@ public class HUD : GUIMenu
 
     public IngameMessageSystem ingameMessageSystem;
 
-    private Hellfire.GameMode.eDeathType _deathType;
+    private GameMode.eDeathType _deathType;
     private int _reviveValue;
 
     private bool coin = false;
@@ -109,7 +109,7 @@ public class HUD : GUIMenu
 
         StartCoroutine(MissionHandler());
 
-        Missions.Missions.OnMissionCompleted += new Missions.Missions.MissionCompletedDelegate(MissionCompleted);
+        Missions.OnMissionCompleted += new Missions.MissionCompletedDelegate(MissionCompleted);
 
         CGame.Instance.StartCoroutine(PlayShowAnim());
 
@@ -118,7 +118,7 @@ public class HUD : GUIMenu
     {
         if (_comboTime >= 0)
         {
-            if (Gamelogic.GameMode().State == Hellfire.GameMode.eState.inprogress && !isComboAlert && (_comboTime > 0 && _comboTime <= 1.0f))
+            if (Gamelogic.GameMode().State == GameMode.eState.inprogress && !isComboAlert && (_comboTime > 0 && _comboTime <= 1.0f))
             {
                 isComboAlert = true;
                 SoundManager.Instance.Play2DSound(SoundManager.eSounds.Ingame_Combo_Alert, SoundManager.Instance.gameObject.transform, 1.0f, 1.0f, true);
@@ -165,8 +165,8 @@ public class HUD : GUIMenu
             Time.timeScale = 1.0f;
             Debug.Log("OnRepair_updown");
 
-            btn_revive_refuel.gameObject.SetActive(_deathType == Hellfire.GameMode.eDeathType.out_of_fuel);
-            btn_revive_repair.gameObject.SetActive(_deathType == Hellfire.GameMode.eDeathType.out_of_life);
+            btn_revive_refuel.gameObject.SetActive(_deathType == GameMode.eDeathType.out_of_fuel);
+            btn_revive_repair.gameObject.SetActive(_deathType == GameMode.eDeathType.out_of_life);
 
         }
         if (str == "-1")
@@ -175,8 +175,8 @@ public class HUD : GUIMenu
 
             Debug.Log("HUD_return_cancel!!!!");
 
-            btn_revive_refuel.gameObject.SetActive(_deathType == Hellfire.GameMode.eDeathType.out_of_fuel);
-            btn_revive_repair.gameObject.SetActive(_deathType == Hellfire.GameMode.eDeathType.out_of_life);
+            btn_revive_refuel.gameObject.SetActive(_deathType == GameMode.eDeathType.out_of_fuel);
+            btn_revive_repair.gameObject.SetActive(_deathType == GameMode.eDeathType.out_of_life);
             Time.timeScale = 1.0f;
         }
         if (str == "-2")
@@ -185,8 +185,8 @@ public class HUD : GUIMenu
             Debug.Log("HUD_return_fail!!!!");
 
 
-            btn_revive_refuel.gameObject.SetActive(_deathType == Hellfire.GameMode.eDeathType.out_of_fuel);
-            btn_revive_repair.gameObject.SetActive(_deathType == Hellfire.GameMode.eDeathType.out_of_life);
+            btn_revive_refuel.gameObject.SetActive(_deathType == GameMode.eDeathType.out_of_fuel);
+            btn_revive_repair.gameObject.SetActive(_deathType == GameMode.eDeathType.out_of_life);
         }	
     }
 
@@ -243,7 +243,7 @@ public class HUD : GUIMenu
 
     public void ResetDeathType()
     {
-        _deathType = Hellfire.GameMode.eDeathType.cleared;
+        _deathType = GameMode.eDeathType.cleared;
     }
 
     public Vector3 GetComboPosition()
@@ -488,7 +488,7 @@ public class HUD : GUIMenu
             if (lastAmmo <= 0)
             {
                 this.lbl_ammo_3.Text = string.Empty;
-                Hellfire.Gamelogic.GameMode().StopShootWeapon();
+                Gamelogic.GameMode().StopShootWeapon();
             }
         }
 
@@ -527,10 +527,10 @@ public class HUD : GUIMenu
         this.ps_pause_comp.transform.localPosition = new Vector3(-width + 20, height - 20, -1);
     }
 
-    public IEnumerator ShowRevive(Hellfire.GameMode.eDeathType deathType, int pValue)
+    public IEnumerator ShowRevive(GameMode.eDeathType deathType, int pValue)
     {
         yield return new WaitForSeconds(1.0f);
-        if (_deathType == Hellfire.GameMode.eDeathType.cleared)
+        if (_deathType == GameMode.eDeathType.cleared)
         {
             _deathType = GameMode.eDeathType.none;
             hideReviveGUI();
@@ -542,10 +542,10 @@ public class HUD : GUIMenu
 
         this.go_revive_comps.SetActive(true);
 
-        this.btn_revive_refuel.gameObject.SetActive(_deathType == Hellfire.GameMode.eDeathType.out_of_fuel);
-        this.btn_revive_repair.gameObject.SetActive(_deathType == Hellfire.GameMode.eDeathType.out_of_life);
-        this.pb_revive_refuel.gameObject.SetActive(_deathType == Hellfire.GameMode.eDeathType.out_of_fuel);
-        this.pb_revive_repair.gameObject.SetActive(_deathType == Hellfire.GameMode.eDeathType.out_of_life);
+        this.btn_revive_refuel.gameObject.SetActive(_deathType == GameMode.eDeathType.out_of_fuel);
+        this.btn_revive_repair.gameObject.SetActive(_deathType == GameMode.eDeathType.out_of_life);
+        this.pb_revive_refuel.gameObject.SetActive(_deathType == GameMode.eDeathType.out_of_fuel);
+        this.pb_revive_repair.gameObject.SetActive(_deathType == GameMode.eDeathType.out_of_life);
 
         this.lbl_revive_refuel_value.SetText(Smile.FONT_COLOR_RESULTS_YELLOW + Util.FormatCash(pValue));
         this.lbl_revive_repair_value.SetText(Smile.FONT_COLOR_RESULTS_YELLOW + "RMB1");
@@ -582,7 +582,7 @@ public class HUD : GUIMenu
         InitOkButtons();
     }
 
-    public void MissionCompleted(Missions.Missions.Mission mission)
+    public void MissionCompleted(Missions.Mission mission)
     {
         missionQueue.Enqueue(mission.info);
     }
@@ -639,7 +639,7 @@ public class HUD : GUIMenu
         if (this.btn_pause.gameObject.activeInHierarchy)
         {
             SoundManager.Instance.PlayMenuButtonSound();
-            Gamelogic.GameMode().ChangeState(Hellfire.GameMode.eState.paused);
+            Gamelogic.GameMode().ChangeState(GameMode.eState.paused);
             CGame.popupLayer.ShowPauseGUI();
         }
     }
@@ -677,9 +677,9 @@ public class HUD : GUIMenu
             this.btn_revive_refuel.gameObject.SetActive(false);
             this.btn_revive_repair.gameObject.SetActive(false);
             SoundManager.Instance.stopSound(SoundManager.eSounds.Ingame_Revive_Counter);
-            Hellfire.Gamelogic.GameMode().Revive(_deathType);
-            Missions.Missions.OnEvent(Missions.Missions.eMissionType.RefuelAfterDeath, 1);
-            PluginManager.analytics.TrackEvent(Hellfire.eEvent.Repairing_Refueling, false);
+            Gamelogic.GameMode().Revive(_deathType);
+            Missions.OnEvent(Missions.eMissionType.RefuelAfterDeath, 1);
+            PluginManager.analytics.TrackEvent(eEvent.Repairing_Refueling, false);
 
             base.StartCoroutine(PlayReviveEffect());
             this.InitOkButtons();
@@ -717,9 +717,9 @@ public class HUD : GUIMenu
         this.go_revive_comps.SetActive(false);
         SoundManager.Instance.stopSound(SoundManager.eSounds.Ingame_Revive_Counter);
         SoundManager.Instance.stopEndGameMusic();
-        Hellfire.Gamelogic.GameMode().Revive(_deathType);
-        Missions.Missions.OnEvent(Missions.Missions.eMissionType.RepairAfterDeath, 1);
-        PluginManager.analytics.TrackEvent(Hellfire.eEvent.Repairing_Refueling, false);
+        Gamelogic.GameMode().Revive(_deathType);
+        Missions.OnEvent(Missions.eMissionType.RepairAfterDeath, 1);
+        PluginManager.analytics.TrackEvent(eEvent.Repairing_Refueling, false);
         
         base.StartCoroutine(PlayReviveEffect());
         this.InitOkButtons();

@@ -54,7 +54,7 @@ public class ParticleManager : MonoBehaviour
 			{
 				GameObject part;
 
-				if(CGame.Instance.player.Quality <= GraphicsQuality.Medium)
+				if(CGame.Instance.player.Quality <= GfxSettings.eQualityDetail.medium)
 				{
 					part = Instantiate(particles[(int)pType].particleLow) as GameObject;
 				}

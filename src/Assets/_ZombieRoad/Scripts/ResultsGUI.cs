@@ -97,18 +97,18 @@ public class ResultsGUI : GUIMenu {
 
 		temp = results.Kills % 20 * 20;
 		str = temp + "-" + (temp + 20);
-		PluginManager.analytics.TrackEvent(AnalyticsManager.eEvent.air_toCollectCash, new Dictionary<string, string> { { "value", str } });
+		PluginManager.analytics.TrackEvent(eEvent.air_toCollectCash, new Dictionary<string, string> { { "value", str } });
 		
 		
 		temp = results.Distance % 1000 * 1000;
 		str = temp + "-" + (temp + 1000);
-		PluginManager.analytics.TrackEvent(AnalyticsManager.eEvent.air_howFar, new Dictionary<string, string> { { "value", str } });
+		PluginManager.analytics.TrackEvent(eEvent.air_howFar, new Dictionary<string, string> { { "value", str } });
 		
 		if (results.IsComboRecord)
 		{
 			end2 = results.Combo % 20 * 20;
 			str2 = end2 + "-" + (end2 + 20);
-			PluginManager.analytics.TrackEvent(AnalyticsManager.eEvent.air_combo, new Dictionary<string, string> { { "value", str2 } });
+			PluginManager.analytics.TrackEvent(eEvent.air_combo, new Dictionary<string, string> { { "value", str2 } });
 		}
 		
 		PluginManager.ads.ShowFullscreenAd("results_screen");
@@ -139,6 +139,7 @@ public class ResultsGUI : GUIMenu {
 	 * Monobehaviour
 	 */
 	void Start(){
+		base.Start();
 		oneinitialPoints = int.Parse(PlayerPrefs.GetString("oneinitialPoint", oneinitialPoints.ToString()));
 		twoinitialPoints = int.Parse(PlayerPrefs.GetString("twoinitialPoint", twoinitialPoints.ToString()));
 		threeinitialPoints = int.Parse(PlayerPrefs.GetString("threeinitialPoint", threeinitialPoints.ToString()));
@@ -553,7 +554,7 @@ public class ResultsGUI : GUIMenu {
 	   		
 					if (vehicles.Count > 0) {
 						Vehicle.VehicleParams vp = vehicles[UnityEngine.Random.Range(0, vehicles.Count)];
-			            CGame.popupLayer.ShowSpecialOfferPopupGUI(vp.ID, Weapon.eWeaponID.None, (vp.unlockLevel > CGame.Instance.player.Level ? Player.eBuyType.VehicleWithCash : Player.eBuyType.Vehicle));
+			            CGame.popupLayer.ShowSpecialOfferPopupGUI(vp.ID, Weapon.eWeaponID.None, (vp.unlockLevel > CGame.Instance.player.Level ? Player.eBuyType.special_offer_unlock_and_buy : Player.eBuyType.special_offer_buy));
 					}
 				}
 			}

@@ -256,7 +256,7 @@ public class Results1GUI : GUIMenu
 		missionInfoGUI.transform.parent = btn_bgr.transform;
 		missionInfoGUI.transform.localPosition = new Vector3(0, 100, -1);
 
-		yield return CGame.Instance.StartCoroutine(missionInfoGUI.Init(_isSkipAnimation));
+		yield return CGame.Instance.StartCoroutine(missionInfoGUI.Init(_isSkipAnimation, false));
 		
 		if (!_isSkipAnimation)
 			yield return new WaitForSeconds(0.5f);
@@ -292,7 +292,7 @@ public class Results1GUI : GUIMenu
 		energiePanelGUI = Instantiate(p_EnergiePanelGUI) as EnergiePanelGUI;
 		energiePanelGUI.transform.parent = btn_bgr.transform;
 		energiePanelGUI.transform.localPosition = new Vector3(450, 320, -1);
-		energiePanelGUI.Init();
+		energiePanelGUI.Init(false);
 	}	
 	#endregion
 	

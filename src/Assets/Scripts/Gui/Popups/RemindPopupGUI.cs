@@ -29,9 +29,9 @@ public class RemindPopupGUI : GUIPopup
 		_vehicleId = vId;
 		_weaponId = wId;
 		
-		if (vId != Vehicle.eVehicleID.NONE)
+		if (vId != Vehicle.eVehicleID.None)
 			InitVehicle();
-		else if (wId != Weapon.eWeaponID.NONE)
+		else if (wId != Weapon.eWeaponID.None)
 			InitWeapon();
 		
 		InitLabels();
@@ -194,7 +194,7 @@ public class RemindPopupGUI : GUIPopup
 		
 		bool _isLevelUp = vehicle.vParams.unlockLevel > CGame.Instance.player.Level;
 		
-		if (CGame.Instance.player.BuyVehicle(vehicle.vParams.ID, _isLevelUp ? Player.eBuyType.EXPERIENCE : Player.eBuyType.MONEY))
+		if (CGame.Instance.player.BuyVehicle(vehicle.vParams.ID, _isLevelUp ? Player.eBuyType.early : Player.eBuyType.normal))
 		{
 			CGame.popupLayer.CloseRemindPopupGUI();
 			

@@ -6,7 +6,7 @@ public class FakeLensDirt : MonoBehaviour
 	{
 		transform.localScale = new Vector3(GfxSettings.Instance().GetScreenWidth(), GfxSettings.Instance().GetScreenHeight(), 1.0f);
 		
-		if(CGame.Instance.player.Quality >= Player.qTable.HIGH)
+		if(CGame.Instance.player.Quality >= GfxSettings.eQualityDetail.high)
 		{
 			renderer.enabled = true;
 		}

@@ -256,7 +256,7 @@ public class MissionInfoGUI:MonoBehaviour {
 				progress[0] = Mathf.Lerp(Missions.currentMissions[0].lastProgress, Missions.currentMissions[0].progress, elapsedTime/animTime);
 				lbl_mission_1_remaining.SetText(
 					string.Format(Localization.Localize("MISSION_to_go"), 
-					(Missions.currentMissions[0].type == Missions.eMissionType.DistanceInMeters || Missions.currentMissions[0].type == Missions.eMissionType.DontHitRoadObjectForXKMeters) ? Util.FormatCash(Missions.currentMissions[0].goal - progress[0]) : Util.FormatCash((int)(Missions.currentMissions[0].goal - progress[0])))
+					(Missions.currentMissions[0].type == Missions.eMissionType.ReachDistance || Missions.currentMissions[0].type == Missions.eMissionType.DontHitRoadObjectForXKMeters) ? Util.FormatCash(Missions.currentMissions[0].goal - progress[0]) : Util.FormatCash((int)(Missions.currentMissions[0].goal - progress[0])))
 				);
 				pb_mission_1.Value = progress[0] / Missions.currentMissions[0].goal;
 				elapsedTime += Time.deltaTime;
@@ -289,7 +289,7 @@ public class MissionInfoGUI:MonoBehaviour {
 				progress[1] = Mathf.Lerp(Missions.currentMissions[1].lastProgress, Missions.currentMissions[1].progress, elapsedTime/animTime);
 				lbl_mission_2_remaining.SetText(
 					string.Format(Localization.Localize("MISSION_to_go"), 
-						(Missions.currentMissions[1].type == Missions.eMissionType.DistanceInMeters || Missions.currentMissions[1].type == Missions.eMissionType.DontHitRoadObjectForXKMeters) ? Util.FormatCash(Missions.currentMissions[1].goal - progress[1]) : Util.FormatCash((int)(Missions.currentMissions[1].goal - progress[1])))
+						(Missions.currentMissions[1].type == Missions.eMissionType.ReachDistance || Missions.currentMissions[1].type == Missions.eMissionType.DontHitRoadObjectForXKMeters) ? Util.FormatCash(Missions.currentMissions[1].goal - progress[1]) : Util.FormatCash((int)(Missions.currentMissions[1].goal - progress[1])))
 					);
 				pb_mission_2.Value = progress[1] / Missions.currentMissions[1].goal;
 				elapsedTime += Time.deltaTime;
@@ -322,7 +322,7 @@ public class MissionInfoGUI:MonoBehaviour {
 				progress[2] = Mathf.Lerp(Missions.currentMissions[2].lastProgress, Missions.currentMissions[2].progress, elapsedTime/animTime);
 				lbl_mission_3_remaining.SetText(
 					string.Format(Localization.Localize("MISSION_to_go"), 
-						(Missions.currentMissions[2].type == Missions.eMissionType.DistanceInMeters || Missions.currentMissions[2].type == Missions.eMissionType.DontHitRoadObjectForXKMeters) ? Util.FormatCash(Missions.currentMissions[2].goal - progress[2]) : Util.FormatCash((int)(Missions.currentMissions[2].goal - progress[2])))
+						(Missions.currentMissions[2].type == Missions.eMissionType.ReachDistance || Missions.currentMissions[2].type == Missions.eMissionType.DontHitRoadObjectForXKMeters) ? Util.FormatCash(Missions.currentMissions[2].goal - progress[2]) : Util.FormatCash((int)(Missions.currentMissions[2].goal - progress[2])))
 					);
 				pb_mission_3.Value = progress[2] / Missions.currentMissions[2].goal;
 

@@ -1,0 +1,284 @@
+// Stands in for the game's scenes and Resources prefabs: the objects each level holds that the code looks up,
+// with their inspector values, and the asset templates whose values the code reads (art stays blank).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Scenes
+{
+	public static void Register()
+	{
+		UnityHost.RegisterLevel(0, Boot);
+		UnityHost.RegisterLevel(1, Garage);
+		for (int level = 2; level <= 4; level++)
+			UnityHost.RegisterLevel(level, Run);
+		RegisterAssets();
+	}
+
+	static GameObject Obj(string name, Transform parent)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+			go.transform.parent = parent;
+		return go;
+	}
+
+	// A part of a prefab: outside the scene until the prefab is instantiated.
+	static T Part<T>(string name, Transform parent) where T : Component
+	{
+		GameObject go = UnityHost.NewPrefab(name);
+		go.transform.parent = parent;
+		return go.AddComponent<T>();
+	}
+
+	static GameObject Camera(params Type[] scripts)
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		foreach (Type t in scripts)
+			cam.AddComponent(t);
+		return cam;
+	}
+
+	// Level 0: the "CGame" object (it keeps itself across levels) with the game's managers, the menus and popups under it.
+	static void Boot()
+	{
+		GameObject cg = new GameObject("CGame");
+		cg.SetActive(false);
+		Localization loc = cg.AddComponent<Localization>();
+		loc.defaultLanguageId = Language.eLanguage.English;
+		loc.languages = new List<Language> { Words(Language.eLanguage.English), new Language { language = Language.eLanguage.Chinese } };
+		cg.AddComponent<RoadControll>();
+		cg.AddComponent<SoundManager>();
+		cg.AddComponent<Storage>();
+		cg.AddComponent<UController>();
+		cg.AddComponent<ParticleManager>();
+		cg.AddComponent<LocalNotification>();
+		MenuLayer menus = Obj("MenuLayer", cg.transform).AddComponent<MenuLayer>();
+		menus.p_startGameModeGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
+		menus.p_resultsGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
+		Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>();
+		cg.AddComponent<CGame>();
+		cg.SetActive(true);
+	}
+
+	// The English words, shipped as Data/English.txt (KEY=text lines).
+	static Language Words(Language.eLanguage id)
+	{
+		Language lang = new Language { language = id };
+		string file = Path.Combine(AppContext.BaseDirectory, "Data", id + ".txt");
+		foreach (string line in File.ReadAllLines(file))
+		{
+			int eq = line.IndexOf('=');
+			if (eq > 0 && !line.StartsWith("#"))
+				lang.dictionary.Add(new Language.Word(line.Substring(0, eq), line.Substring(eq + 1), false));
+		}
+		return lang;
+	}
+
+	// Level 1: the garage, its 3D scene showing the selected car, and the menu zombies around it.
+	static void Garage()
+	{
+		Camera(typeof(GarageCamera));
+		GameObject scene = Obj("3DScene", null);
+		scene.AddComponent<GarageScene>().zombies = new GameObject[0];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject z = Obj("MenuZombie" + i, scene.transform);
+			z.SetActive(false);
+			Animation anim = z.AddComponent<Animation>();
+			anim.clip = Resources.Load<AnimationClip>("zombie_attack");
+			MenuZombie mz = z.AddComponent<MenuZombie>();
+			mz.textures.Add(Resources.Load<Texture2D>("zombie_skin"));
+			z.SetActive(true);
+		}
+	}
+
+	// Levels 2-4 (city, desert, winter): the game logic, the road and road-object generators, the particles, the camera.
+	static void Run()
+	{
+		Camera(typeof(CameraLogic));
+		GameObject gl = Obj("Gamelogic", null);
+		gl.SetActive(false);
+		GameObject start = UnityHost.NewPrefab("StartGameScene");
+		start.AddComponent<StartGameScene>();
+		gl.AddComponent<Gamelogic>().StartGameScenePrefab = start;
+		gl.SetActive(true);
+
+		GameObject rg = Obj("RoadGenerator", null);
+		rg.SetActive(false);
+		RoadGenerator roads = rg.AddComponent<RoadGenerator>();
+		roads.roadTypePaths = RoadPaths.ToArray();
+		rg.SetActive(true);
+
+		GameObject rog = Obj("RoadObjectGenerator", null);
+		rog.SetActive(false);
+		RoadObjectGenerator gen = rog.AddComponent<RoadObjectGenerator>();
+		Patterns(gen.globalPatternsParent);
+		gen.objectPoolItems = new List<RoadObjectGenerator.ObjectPoolItem>();
+		foreach (RoadObject.eType t in RoadObjectTypes)
+			gen.objectPoolItems.Add(new RoadObjectGenerator.ObjectPoolItem { type = t, startCount = 2, paths = new List<string> { "RoadObjects/" + t } });
+		rog.SetActive(true);
+
+		GameObject pm = Obj("ParticleManager", null);
+		pm.SetActive(false);
+		ParticleManager particles = pm.AddComponent<ParticleManager>();
+		for (int i = 0; i < (int)ParticleManager.eParticleType.Max; i++)
+			particles.particles.Add(new ParticleItem { particleHigh = Particle("fx" + i), particleLow = Particle("fx" + i), poolDepth = 2 });
+		pm.SetActive(true);
+	}
+
+	static GameObject Particle(string name)
+	{
+		GameObject p = UnityHost.NewPrefab(name);
+		p.AddComponent<ParticleSystem>();
+		return p;
+	}
+
+	// The road-object patterns, each a 500 m stretch: {difficulty, type, x, z, chance} rows.
+	static readonly object[][] PatternRows = {
+		new object[] { -1, RoadObject.eType.zombie_normal, 0f, 100f, 1f, RoadObject.eType.zombie_normal, -3f, 250f, 1f, RoadObject.eType.powerup_coin_pattern_line, 2f, 350f, 1f, RoadObject.eType.powerup_fuel, 0f, 450f, 1f },
+		new object[] { 0, RoadObject.eType.zombie_normal, -2f, 80f, 1f, RoadObject.eType.roadblock_car, 3f, 200f, 1f, RoadObject.eType.zombie_normal, 2f, 300f, 1f, RoadObject.eType.explosive, -3f, 380f, 1f, RoadObject.eType.powerup_fuel, 0f, 460f, 1f },
+		new object[] { 1, RoadObject.eType.zombie_normal, 0f, 60f, 1f, RoadObject.eType.zombie_striker, -2f, 150f, 1f, RoadObject.eType.roadblock_brick, 2f, 260f, 1f, RoadObject.eType.powerup_ammo, 0f, 340f, 1f, RoadObject.eType.roadblock_explodingcar, -3f, 420f, 1f },
+		new object[] { 2, RoadObject.eType.zombie_jumper, 0f, 90f, 1f, RoadObject.eType.zombie_normal, 3f, 160f, 1f, RoadObject.eType.roadblock_car, -2f, 240f, 1f, RoadObject.eType.powerup_coin_pattern_line, 0f, 330f, 1f, RoadObject.eType.powerup_repairkit, 2f, 440f, 1f },
+		new object[] { 3, RoadObject.eType.zombie_striker, 2f, 70f, 1f, RoadObject.eType.zombie_jumper, -2f, 140f, 1f, RoadObject.eType.roadblock_explodingcar, 0f, 230f, 1f, RoadObject.eType.explosive, 3f, 310f, 1f, RoadObject.eType.powerup_nitro, 0f, 410f, 1f },
+	};
+
+	static void Patterns(Transform all)
+	{
+		for (int i = 0; i < PatternRows.Length; i++)
+		{
+			object[] row = PatternRows[i];
+			GameObject p = Obj("Pattern" + i, all);
+			RoadObjectPattern rop = p.AddComponent<RoadObjectPattern>();
+			rop.id = i;
+			rop.difficulty = (int)row[0];
+			for (int j = 1; j < row.Length; j += 4)
+			{
+				RoadObject.eType type = (RoadObject.eType)row[j];
+				GameObject e = Obj(type.ToString(), p.transform);
+				e.transform.localPosition = new Vector3((float)row[j + 1], 0, (float)row[j + 2]);
+				RoadObjectPatternElement el = e.AddComponent<RoadObjectPatternElement>();
+				el.type = type;
+				el.chance = (float)row[j + 3];
+				if (type == RoadObject.eType.powerup_coin_pattern_line)
+					for (int c = 0; c < 5; c++)
+						Obj("coin" + c, e.transform).AddComponent<RoadObjectPatternElement>().transform.localPosition = new Vector3(0, 0, c * 4f);
+			}
+		}
+	}
+
+	// Asset templates: roads, road objects, vehicles, weapons.
+	static readonly List<string> RoadPaths = new List<string>();
+
+	static readonly RoadObject.eType[] RoadObjectTypes = {
+		RoadObject.eType.zombie_normal, RoadObject.eType.zombie_striker, RoadObject.eType.zombie_jumper,
+		RoadObject.eType.roadblock_car, RoadObject.eType.roadblock_explodingcar, RoadObject.eType.roadblock_brick, RoadObject.eType.roadblock_friendmarker,
+		RoadObject.eType.explosive, RoadObject.eType.powerup_repairkit, RoadObject.eType.powerup_fuel, RoadObject.eType.powerup_nitro,
+		RoadObject.eType.powerup_ammo, RoadObject.eType.powerup_coin,
+	};
+
+	static void RegisterAssets()
+	{
+		RoadPaths.Clear();
+		// {type, count, length, width, chance}: the generator keeps one copy of each, and needs spare urban stretches.
+		object[][] roads = {
+			new object[] { Road.eType.urban, 6, 100f, 8f, 100f }, new object[] { Road.eType.urban_cross, 2, 100f, 8f, 100f },
+			new object[] { Road.eType.urban_crater, 2, 100f, 8f, 100f }, new object[] { Road.eType.bridge, 2, 150f, 7f, 100f },
+			new object[] { Road.eType.tunnel, 1, 200f, 7f, 100f },
+		};
+		foreach (object[] r in roads)
+			for (int i = 0; i < (int)r[1]; i++)
+			{
+				string path = "Roads/" + r[0] + "_" + i;
+				Road road = UnityHost.NewPrefab(path).AddComponent<Road>();
+				road.type = (Road.eType)r[0];
+				road.length = (float)r[2];
+				road.width = (float)r[3];
+				road.chance = (float)r[4];
+				UnityHost.RegisterAsset(path, road);
+				RoadPaths.Add(path);
+			}
+
+		foreach (RoadObject.eType t in RoadObjectTypes)
+		{
+			GameObject go = UnityHost.NewPrefab(t.ToString());
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(1.5f, 2f, 1.5f);
+			if (t < RoadObject.eType.MAX_ZOMBIE)
+			{
+				go.AddComponent<Animation>().clip = Resources.Load<AnimationClip>(t.ToString());
+				go.AddComponent<Rigidbody>().isKinematic = true;
+			}
+			if (t == RoadObject.eType.roadblock_friendmarker)
+				go.AddComponent<FriendMarker>();
+			RoadObject ro = go.AddComponent<RoadObject>();
+			ro.type = t;
+			ro._collider = box;
+			ro.FX = new ParticleSystem[0];
+			UnityHost.RegisterAsset("RoadObjects/" + t, go.transform);
+		}
+
+		// GUI prefabs whose inspector lists the code reads.
+		MainMenuGUI menu = UnityHost.NewPrefab("MainMenuGUI").AddComponent<MainMenuGUI>();
+		menu.storyLabels = new SpriteText[3];
+		for (int i = 0; i < 3; i++)
+			menu.storyLabels[i] = Part<SpriteText>("lbl_story" + i, menu.transform);
+		Object.DestroyImmediate(menu.pop.gameObject);	// found at Start, not set in the scene
+		UnityHost.RegisterAsset("MainMenuGUI", menu);
+		MapGUI maps = UnityHost.NewPrefab("MapGUI").AddComponent<MapGUI>();
+		maps.p_mapItemGUIs = new List<MapItemGUI>();
+		foreach (Map.eMapId id in new[] { Map.eMapId.desert, Map.eMapId.city, Map.eMapId.winter })
+		{
+			GameObject item = UnityHost.NewPrefab("MapItemGUI_" + id);
+			item.AddComponent<UIListItemContainer>();
+			MapItemGUI mi = item.AddComponent<MapItemGUI>();
+			mi.MapId = id;
+			maps.p_mapItemGUIs.Add(mi);
+		}
+		UnityHost.RegisterAsset("MapGUI", maps);
+		DailyBonusGUI daily = UnityHost.NewPrefab("DailyBonusGUI").AddComponent<DailyBonusGUI>();
+		ResultsCoinParticles coins = UnityHost.NewPrefab("p_coinParticlesScript").AddComponent<ResultsCoinParticles>();
+		coins.coins = new Transform[5];
+		for (int i = 0; i < 5; i++)
+			coins.coins[i] = Part<UIButton>("coin" + i, coins.transform).transform;
+		daily.p_coinParticlesScript = coins;
+		UnityHost.RegisterAsset("DailyBonusGUI", daily);
+		GarageGUI garage = UnityHost.NewPrefab("GarageGUI").AddComponent<GarageGUI>();
+		garage.btn_weapon_select.gameObject.AddComponent<ZButton>();
+		UnityHost.RegisterAsset("GarageGUI", garage);
+
+		foreach (Vehicle.eVehicleID id in Enum.GetValues(typeof(Vehicle.eVehicleID)))
+		{
+			if (!Vehicle.vehicleParams.ContainsKey(id))
+				continue;
+			GameObject go = UnityHost.NewPrefab(id.ToString());
+			go.tag = "Vehicle";
+			go.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+			go.AddComponent<Rigidbody>();
+			go.AddComponent<VehiclePhysics>();
+			Vehicle v = go.AddComponent<Vehicle>();
+			v.type = id;
+			v.fx_Pickup_Colors = new List<Color> { Color.green, Color.yellow, Color.red, Color.blue };
+			GameObject near = v.nearMissTriggers;
+			near.tag = "NearMissTrigger";
+			BoxCollider nearBox = near.AddComponent<BoxCollider>();
+			nearBox.isTrigger = true;
+			nearBox.size = new Vector3(5f, 2f, 5f);
+			UnityHost.RegisterAsset("Vehicles/" + id, v);
+		}
+
+		foreach (Weapon.eWeaponID id in Enum.GetValues(typeof(Weapon.eWeaponID)))
+		{
+			if (!Weapon.weaponParams.ContainsKey(id))
+				continue;
+			Weapon w = UnityHost.NewPrefab(id.ToString()).AddComponent<Weapon>();
+			w.ID = id;
+			UnityHost.RegisterAsset("Weapons/" + id, w);
+		}
+	}
+}

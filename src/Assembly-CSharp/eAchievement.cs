@@ -1,0 +1,8 @@
+public enum eAchievement
+{
+	Play100Times,
+	HitCombo150,
+	AvoidZombies2KM,
+	KillZombieAfterDeath,
+	UpgradeMaximum
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class GUIPopup : GUILayer
+{
+	private GameObject go_black_behind;
+
+	public bool IsTopPopup()
+	{
+		return Mathf.Approximately(transform.localPosition.z, PopupLayer.ACTIVE_Z);
+	}
+
+	protected void BlackGUIBehind()
+	{
+		if (go_black_behind != null)
+			return;
+
+		go_black_behind = new GameObject("BlackGUIBehind");
+		go_black_behind.transform.parent = transform;
+		go_black_behind.transform.localPosition = new Vector3(0, 0, 10);
+	}
+}

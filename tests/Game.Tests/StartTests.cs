@@ -1,0 +1,19 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : GameTest
+{
+	[Fact]
+	public void FirstStartEndsOnTheMainMenuWithASavedPlayer()
+	{
+		Boot();
+
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.NotNull(Object.FindObjectOfType<MainMenuGUI>());
+		Assert.Contains("btn_play", Screen());
+		Hashtable saved = MiniJSON.JsonDecode(RC4.Decrypt("RC4_KEY_PLACEHOLDER", PlayerPrefs.GetString("PlayerData", ""))) as Hashtable;
+		Assert.Equal("5500", saved["C"]);
+		Assert.Equal("1", saved["L"]);
+	}
+}
