@@ -50,7 +50,9 @@ public static class Scenes
 		cg.SetActive(false);
 		Localization loc = cg.AddComponent<Localization>();
 		loc.defaultLanguageId = Language.eLanguage.English;
-		loc.languages = new List<Language> { Words(Language.eLanguage.English), new Language { language = Language.eLanguage.Chinese } };
+		loc.languages = new List<Language> { Words(Language.eLanguage.English) };
+		for (Language.eLanguage id = Language.eLanguage.French; id < Language.eLanguage.MAX; id++)
+			loc.languages.Add(new Language { language = id });	// the scene holds every language; words missing fall back to English
 		cg.AddComponent<RoadControll>();
 		cg.AddComponent<SoundManager>();
 		cg.AddComponent<Storage>();
@@ -251,6 +253,10 @@ public static class Scenes
 		GarageGUI garage = UnityHost.NewPrefab("GarageGUI").AddComponent<GarageGUI>();
 		garage.btn_weapon_select.gameObject.AddComponent<ZButton>();
 		UnityHost.RegisterAsset("GarageGUI", garage);
+		GameCreditsGUI credits = UnityHost.NewPrefab("GameCreditsGUI").AddComponent<GameCreditsGUI>();
+		foreach (Component item in new Component[] { credits.p_GameCreditsTitle, credits.p_GameCreditsName, credits.p_GameCreditsStartEmpty.transform, credits.p_GameCreditsEmpty.transform })
+			item.gameObject.AddComponent<UIListItemContainer>();
+		UnityHost.RegisterAsset("GameCreditsGUI", credits);
 
 		foreach (Vehicle.eVehicleID id in Enum.GetValues(typeof(Vehicle.eVehicleID)))
 		{
