@@ -53,14 +53,17 @@ public static class Scenes
 		loc.languages = new List<Language> { Words(Language.eLanguage.English), new Language { language = Language.eLanguage.Chinese } };
 		cg.AddComponent<RoadControll>();
 		cg.AddComponent<SoundManager>();
-		cg.AddComponent<Storage>();
+		Storage storage = cg.AddComponent<Storage>();
+		Object.DestroyImmediate(storage.p_NotificationGUI.gameObject);	// a prefab, not a scene object
+		storage.p_NotificationGUI = Part<NotificationGUI>("NotificationGUI", null);
 		cg.AddComponent<UController>();
 		cg.AddComponent<ParticleManager>();
 		cg.AddComponent<LocalNotification>();
 		MenuLayer menus = Obj("MenuLayer", cg.transform).AddComponent<MenuLayer>();
 		menus.p_startGameModeGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
 		menus.p_resultsGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
-		Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>();
+		PopupLayer popups = Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>();
+		Object.DestroyImmediate(popups.check18GUI.gameObject);	// shown by the code, not set in the scene
 		cg.AddComponent<CGame>();
 		cg.SetActive(true);
 	}

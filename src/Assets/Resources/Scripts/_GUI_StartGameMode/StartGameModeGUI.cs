@@ -285,6 +285,7 @@ public class StartGameModeGUI : GUIMenu
 	    CGame.menuLayer.CloseStartGameModeGUI();
 	    CGame.menuLayer.ShowHUD();
 	    Gamelogic.Instance.StartGameMode();
+	    CGame.menuLayer.SetHUDStartGame();
 	    SoundManager.Instance.stopEndGameMusic();
 	    SoundManager.Instance.PlayIngameMusic();
 	    if (RoadObjectGenerator.instance != null)
