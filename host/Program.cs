@@ -1,4 +1,4 @@
-// The start of the game, as the Unity player: `dotnet run --project host [-- --prefs FILE] [--offline]`.
+// The start of the game, as the Unity player: `dotnet run --project host [-- --prefs FILE] [--offline] [--cloud FILE]`.
 // Boots to the main menu, then reads commands from standard input, one a line, until EOF or `quit`.
 using System;
 using UnityEngine;
@@ -15,6 +15,8 @@ static class Program
 				prefs = args[++i];
 			else if (args[i] == "--offline")
 				online = false;
+			else if (args[i] == "--cloud" && i + 1 < args.Length)
+				CoreService.file = System.IO.Path.GetFullPath(args[++i]);
 		}
 		UnityHost.OnLog += Console.WriteLine;
 		GameHost.Boot(System.IO.Path.GetFullPath(prefs), online);

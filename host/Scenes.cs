@@ -60,7 +60,9 @@ public static class Scenes
 		MenuLayer menus = Obj("MenuLayer", cg.transform).AddComponent<MenuLayer>();
 		menus.p_startGameModeGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
 		menus.p_resultsGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
-		Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>();
+		PopupLayer popups = Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>();
+		Object.DestroyImmediate(popups.check18GUI.gameObject);
+		popups.check18GUI = null;	// the open 18+ popup's slot: None in the inspector
 		cg.AddComponent<CGame>();
 		cg.SetActive(true);
 	}

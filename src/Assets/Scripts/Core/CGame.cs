@@ -55,6 +55,11 @@ public class CGame : MonoBehaviour
 		ChangeScene(eApplicationLevels.garage);
 	}
 
+	void Update()
+	{
+		player.UpdateEnergy();	// a key back each ENERGY_RECHARGE_TIME
+	}
+
 	public void ChangeScene(eApplicationLevels level)
 	{
 		Application.LoadLevel((int)level);
@@ -83,6 +88,7 @@ public class CGame : MonoBehaviour
 			{
 				isFirstGarage = false;
 				ShowStartPopups();
+				PluginManager.core.LoadCloudData();	// the cloud copy arrives to Player's OnCloudDataArrived
 			}
 		}
 		else if (level > (int)eApplicationLevels.garage)
