@@ -65,7 +65,8 @@ public static class Scenes
 		menus.p_startGameModeGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
 		menus.p_resultsGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
 		PopupLayer popups = Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>();
-		Object.DestroyImmediate(popups.check18GUI.gameObject);	// shown by the code, not set in the scene
+		Object.DestroyImmediate(popups.check18GUI.gameObject);
+		popups.check18GUI = null;	// the open 18+ popup's slot: None in the inspector
 		cg.AddComponent<CGame>();
 		cg.SetActive(true);
 	}
