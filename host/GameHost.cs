@@ -22,6 +22,7 @@ public static class GameHost
 		Missions.currentMissions.Clear();
 		Missions.currentDontHitRoadObjectForXMetersMissions.Clear();
 		GarageGUI.carKey = false;
+		CGame.lastGarageMenu = 0;
 		UController.OnButtonPressed = null;
 		UController.OnControllerConnected = null;
 		typeof(Missions).GetField("OnMissionCompleted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
@@ -34,11 +35,11 @@ public static class GameHost
 		UnityHost.RunFrames(10);
 	}
 
-	// Taps the active EZGUI button of that object name; the top popup's first when several match.
-	public static bool Tap(string name)
+	// Taps the active EZGUI button of that object name; the top popup's first (or nth) when several match.
+	public static bool Tap(string name, int nth = 1)
 	{
 		UIButton best = null;
-		int bestRank = int.MinValue;
+		int bestRank = int.MinValue, seen = 0;
 		foreach (UIButton b in Object.FindObjectsOfType<UIButton>())
 		{
 			if (b.name != name || !b.gameObject.activeInHierarchy)
@@ -48,6 +49,8 @@ public static class GameHost
 			if (owner is GUIPopup && (owner as GUIPopup).IsTopPopup())
 				rank = int.MaxValue;
 			if (rank > bestRank)
+				seen = 0;
+			if (rank >= bestRank && ++seen <= nth)
 			{
 				best = b;
 				bestRank = rank;
@@ -195,7 +198,10 @@ public static class GameHost
 		string arg = w.Length > 1 ? w[1].Trim() : "";
 		switch (w[0])
 		{
-			case "tap": if (!Tap(arg)) output("no active button " + arg); break;
+			case "tap":
+				string[] t = arg.Split(' ');
+				if (!Tap(t[0], t.Length > 1 ? int.Parse(t[1]) : 1)) output("no active button " + arg);
+				break;
 			case "click": Click(arg); break;
 			case "type": Type(arg); break;
 			case "press": if (!Press(arg)) output("unknown button " + arg); break;

@@ -59,6 +59,8 @@ public static class Scenes
 		cg.AddComponent<LocalNotification>();
 		MenuLayer menus = Obj("MenuLayer", cg.transform).AddComponent<MenuLayer>();
 		menus.p_startGameModeGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
+		Object.DestroyImmediate(menus.p_startGameModeGUI_p.p_EnergiePanelGUI.gameObject);	// a prefab, not a part of the screen
+		menus.p_startGameModeGUI_p.p_EnergiePanelGUI = UnityHost.NewPrefab("EnergiePanelGUI").AddComponent<EnergiePanelGUI>();
 		menus.p_resultsGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
 		Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>();
 		cg.AddComponent<CGame>();

@@ -69,9 +69,15 @@ public class Util
 	}
 
 	// 12345 -> "12,345"
+	public static string FormatCash(int cash)
+	{
+		return cash.ToString("#,0", CultureInfo.InvariantCulture);
+	}
+
+	// a distance in km keeps its fraction: 0.5 -> "0.5"
 	public static string FormatCash(float cash)
 	{
-		return ((long)cash).ToString("#,0", CultureInfo.InvariantCulture);
+		return cash.ToString("#,0.##", CultureInfo.InvariantCulture);
 	}
 
 	// seconds -> "m:ss"
