@@ -56,7 +56,7 @@ public static class GameHost
 				bestRank = rank;
 			}
 		}
-		if (best == null)
+		if (best == null || seen < nth)
 			return false;
 		try
 		{
