@@ -60,7 +60,8 @@ public static class Scenes
 		MenuLayer menus = Obj("MenuLayer", cg.transform).AddComponent<MenuLayer>();
 		menus.p_startGameModeGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
 		menus.p_resultsGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
-		Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>();
+		PopupLayer popups = Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>();
+		Object.DestroyImmediate(popups.check18GUI.gameObject);	// set when shown, not in the scene
 		cg.AddComponent<CGame>();
 		cg.SetActive(true);
 	}
@@ -79,10 +80,13 @@ public static class Scenes
 		return lang;
 	}
 
-	// Level 1: the garage, its 3D scene showing the selected car, and the menu zombies around it.
+	// Level 1: the garage, its 3D scene showing the selected car, the menu's turning camera and the menu zombies around it.
 	static void Garage()
 	{
 		Camera(typeof(GarageCamera));
+		GameObject menuCam = Obj("MainMenuCamera", null);
+		menuCam.transform.position = new Vector3(0, 3, -10);
+		menuCam.AddComponent<MainMenuCamera>();
 		GameObject scene = Obj("3DScene", null);
 		scene.AddComponent<GarageScene>().zombies = new GameObject[0];
 		for (int i = 0; i < 3; i++)
@@ -241,6 +245,12 @@ public static class Scenes
 			maps.p_mapItemGUIs.Add(mi);
 		}
 		UnityHost.RegisterAsset("MapGUI", maps);
+		WhatsNewGUI news = UnityHost.NewPrefab("WhatsNewGUI").AddComponent<WhatsNewGUI>();
+		Object.DestroyImmediate(news.p_WhatsNewItemGUI.gameObject);
+		GameObject newsItem = UnityHost.NewPrefab("WhatsNewItemGUI");
+		newsItem.AddComponent<UIListItemContainer>();
+		news.p_WhatsNewItemGUI = newsItem.AddComponent<WhatsNewItemGUI>();
+		UnityHost.RegisterAsset("WhatsNewGUI", news);
 		DailyBonusGUI daily = UnityHost.NewPrefab("DailyBonusGUI").AddComponent<DailyBonusGUI>();
 		ResultsCoinParticles coins = UnityHost.NewPrefab("p_coinParticlesScript").AddComponent<ResultsCoinParticles>();
 		coins.coins = new Transform[5];

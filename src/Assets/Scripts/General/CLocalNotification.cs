@@ -13,7 +13,7 @@ public class LocalNotification : MonoBehaviour {
 	void OnApplicationPause (bool pause)
     {
         paused = pause;
-        if (!paused)
+        if (paused)
         {
             PluginManager.core.SendLocalNotification(1 * 24 * 60 * 60, Localization.Localize("LOCALNOTI_24h"));
             PluginManager.core.SendLocalNotification(2 * 24 * 60 * 60, Localization.Localize("LOCALNOTI_48h"));
