@@ -87,10 +87,13 @@ public static class Scenes
 		return lang;
 	}
 
-	// Level 1: the garage, its 3D scene showing the selected car, and the menu zombies around it.
+	// Level 1: the garage, its 3D scene showing the selected car, the menu's turning camera and the menu zombies around it.
 	static void Garage()
 	{
 		Camera(typeof(GarageCamera));
+		GameObject menuCam = Obj("MainMenuCamera", null);
+		menuCam.transform.position = new Vector3(0, 3, -10);
+		menuCam.AddComponent<MainMenuCamera>();
 		GameObject scene = Obj("3DScene", null);
 		scene.AddComponent<GarageScene>().zombies = new GameObject[0];
 		for (int i = 0; i < 3; i++)
@@ -249,6 +252,12 @@ public static class Scenes
 			maps.p_mapItemGUIs.Add(mi);
 		}
 		UnityHost.RegisterAsset("MapGUI", maps);
+		WhatsNewGUI news = UnityHost.NewPrefab("WhatsNewGUI").AddComponent<WhatsNewGUI>();
+		Object.DestroyImmediate(news.p_WhatsNewItemGUI.gameObject);
+		GameObject newsItem = UnityHost.NewPrefab("WhatsNewItemGUI");
+		newsItem.AddComponent<UIListItemContainer>();
+		news.p_WhatsNewItemGUI = newsItem.AddComponent<WhatsNewItemGUI>();
+		UnityHost.RegisterAsset("WhatsNewGUI", news);
 		DailyBonusGUI daily = UnityHost.NewPrefab("DailyBonusGUI").AddComponent<DailyBonusGUI>();
 		ResultsCoinParticles coins = UnityHost.NewPrefab("p_coinParticlesScript").AddComponent<ResultsCoinParticles>();
 		coins.coins = new Transform[5];
