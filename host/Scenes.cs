@@ -60,6 +60,9 @@ public static class Scenes
 		MenuLayer menus = Obj("MenuLayer", cg.transform).AddComponent<MenuLayer>();
 		menus.p_startGameModeGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
 		menus.p_resultsGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
+		HUD hud = menus.p_HUD_p;	// the revive offer's parts sit under its panel
+		foreach (Component c in new Component[] { hud.btn_revive_refuel, hud.btn_revive_repair, hud.pb_revive_refuel, hud.pb_revive_repair, hud.lbl_revive_refuel_value, hud.lbl_revive_repair_value })
+			c.transform.parent = hud.go_revive_comps.transform;
 		Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>();
 		cg.AddComponent<CGame>();
 		cg.SetActive(true);

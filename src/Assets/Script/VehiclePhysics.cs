@@ -35,7 +35,7 @@ public class VehiclePhysics : MonoBehaviour {
 	}
 
 	void Update() {
-		if(!isAwake || vParams == null)
+		if(!isAwake || vParams == null || Gamelogic.GameMode() != null && Gamelogic.GameMode().State == GameMode.eState.paused)
 			return;
 
 		float dt = Time.deltaTime;

@@ -9,6 +9,7 @@ public class StartGameScene : MonoBehaviour {
 		if(CameraLogic.Instance != null) CameraLogic.Instance.SetStartGameMode(false);
 		foreach(Animation a in GetComponentsInChildren<Animation>())
 			a.Play();
+		CGame.menuLayer.SetHUDStartGame();
 	}
 
 	void Update() {

@@ -37,7 +37,7 @@ public class Zombie {
 
 	public void Update() {
 		Vehicle v = GetVehicle();
-		if(isDead || !roadObject.isSpotted || v == null)
+		if(isDead || !roadObject.isSpotted || v == null || Gamelogic.GameMode().State == GameMode.eState.paused)
 			return;
 
 		if(isStorming) {

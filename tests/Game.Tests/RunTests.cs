@@ -1,0 +1,94 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class RunTests : GameTest
+{
+	static GameMode Run { get { return Gamelogic.GameMode(); } }
+
+	static void WaitFor(Func<bool> done, float seconds)
+	{
+		bool ok = done();
+		for (float t = 0; t < seconds && !ok; t += 0.5f, ok = done())
+			GameHost.Wait(0.5f);
+		Assert.True(ok, Screen());
+	}
+
+	// The city map through the game's own scene change, then StartGameModeGUI's start button.
+	void StartOnTheCityMap()
+	{
+		Boot();
+		CGame.Instance.ChangeScene(Map.eMapId.city);
+		UnityHost.RunFrames(5);
+		Assert.Equal(2, Application.loadedLevel);
+		Tap("btn_start");
+		GameHost.Wait(5);	// a kill in the first COMBO_DEADTIME seconds of the app's time would count as a combo
+	}
+
+	[Fact]
+	public void ARunBurnsItsFuelRevivesOnceForCashAndEndsInResults()
+	{
+		StartOnTheCityMap();
+		GameHost.Steer("left");
+		GameHost.Wait(0.5f);
+		GameHost.Steer("none");
+
+		WaitFor(() => !Run.vehicle.GetAlive, 60);
+		float firstEnd = Run.vehicle.transform.position.z;
+		int cash = player.Cash;
+		WaitFor(() => GameHost.Tap("btn_revive_refuel"), 3);
+		Assert.Equal(cash - 500, player.Cash);
+		Assert.True(Run.vehicle.GetAlive);
+
+		WaitFor(() => Run.State == GameMode.eState.endgame, 60);
+		int distance = (int)Run.vehicle.transform.position.z;
+		Assert.True(distance > firstEnd + 500, distance + " after " + firstEnd);
+		Assert.Equal(distance, player.DistanceRecord);
+		Assert.Equal(Run.GetScore(), player.HiScore);
+		Assert.True(player.HiScore > distance * 5);
+		Assert.True(player.ZombiesKilled > 0);
+		Assert.Equal(player.ZombiesKilled, player.ZombiesKilledInOneRunMax);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<Results1GUI>());
+		Assert.Contains((distance / 1000f).ToString("0.00") + " km", Screen());
+	}
+
+	[Fact]
+	public void KillsWithinTheComboDeadtimeMultiplyAndTheComboScoreIsBankedOnceItRunsOut()
+	{
+		StartOnTheCityMap();
+		HUD hud = CGame.menuLayer.hud;
+		for (int i = 0; i < 3; i++)
+		{
+			Run.AddScore(100, GameMode.eScoreReason.zombie_killed);
+			GameHost.Wait(1);
+		}
+		Assert.Equal("X3", hud.lbl_combo_val.Text);
+		Assert.Equal("+346", hud.lbl_plusscore.Text);	// (100 + 105 + 110) x 1.1 at level 1
+
+		// distance scores 5 a metre x 1.1; the combo's score comes a second after the deadtime ends
+		float score = Run.GetScore(), z = Run.vehicle.transform.position.z;
+		GameHost.Wait(GameMode.COMBO_DEADTIME + 0.5f);
+		float expected = score + (Run.vehicle.transform.position.z - z) * 5 * 1.1f + 346.5f;
+		Assert.InRange(Run.GetScore(), expected - 10, expected + 10);	// give or take a frame's metres
+		Assert.False(hud.go_combo_comp.activeSelf);
+	}
+
+	[Fact]
+	public void ACrashLosesTheComboButTheKeepComboPerkKeepsAFifth()
+	{
+		Boot();
+		CGame.Instance.ChangeScene(Map.eMapId.city);
+		UnityHost.RunFrames(5);
+		player.selectedPerkItemIds.Add(PerkItem.eID.keep_combo);	// as the start-game screen's perk list would
+		Tap("btn_start");
+		GameHost.Wait(5);
+		for (int i = 0; i < 11; i++)
+			Run.AddScore(100, GameMode.eScoreReason.zombie_killed);
+		Assert.Equal("X11", CGame.menuLayer.hud.lbl_combo_val.Text);
+
+		Run.LoseCombo(false);	// what a roadblock, an explosion or a missing road does
+		Assert.Equal("X2", CGame.menuLayer.hud.lbl_combo_val.Text);
+		Run.AddScore(100, GameMode.eScoreReason.zombie_killed);
+		Assert.Equal("X4", CGame.menuLayer.hud.lbl_combo_val.Text);
+	}
+}
