@@ -66,6 +66,9 @@ public static class Scenes
 		Object.DestroyImmediate(menus.p_startGameModeGUI_p.p_EnergiePanelGUI.gameObject);	// a prefab, not a part of the screen
 		menus.p_startGameModeGUI_p.p_EnergiePanelGUI = UnityHost.NewPrefab("EnergiePanelGUI").AddComponent<EnergiePanelGUI>();
 		menus.p_resultsGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
+		HUD hud = menus.p_HUD_p;	// the revive offer's parts sit under its panel
+		foreach (Component c in new Component[] { hud.btn_revive_refuel, hud.btn_revive_repair, hud.pb_revive_refuel, hud.pb_revive_repair, hud.lbl_revive_refuel_value, hud.lbl_revive_repair_value })
+			c.transform.parent = hud.go_revive_comps.transform;
 		PopupLayer popups = Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>();
 		Object.DestroyImmediate(popups.check18GUI.gameObject);
 		popups.check18GUI = null;	// the open 18+ popup's slot: None in the inspector

@@ -285,7 +285,6 @@ public class StartGameModeGUI : GUIMenu
 	    CGame.menuLayer.CloseStartGameModeGUI();
 	    CGame.menuLayer.ShowHUD();
 	    Gamelogic.Instance.StartGameMode();
-	    CGame.menuLayer.SetHUDStartGame();
 	    SoundManager.Instance.stopEndGameMusic();
 	    SoundManager.Instance.PlayIngameMusic();
 	    if (RoadObjectGenerator.instance != null)
