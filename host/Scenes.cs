@@ -55,16 +55,12 @@ public static class Scenes
 			loc.languages.Add(new Language { language = id });	// the scene holds every language; words missing fall back to English
 		cg.AddComponent<RoadControll>();
 		cg.AddComponent<SoundManager>();
-		Storage storage = cg.AddComponent<Storage>();
-		Object.DestroyImmediate(storage.p_NotificationGUI.gameObject);	// a prefab, not a scene object
-		storage.p_NotificationGUI = Part<NotificationGUI>("NotificationGUI", null);
+		cg.AddComponent<Storage>();
 		cg.AddComponent<UController>();
 		cg.AddComponent<ParticleManager>();
 		cg.AddComponent<LocalNotification>();
 		MenuLayer menus = Obj("MenuLayer", cg.transform).AddComponent<MenuLayer>();
 		menus.p_startGameModeGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
-		Object.DestroyImmediate(menus.p_startGameModeGUI_p.p_EnergiePanelGUI.gameObject);	// a prefab, not a part of the screen
-		menus.p_startGameModeGUI_p.p_EnergiePanelGUI = UnityHost.NewPrefab("EnergiePanelGUI").AddComponent<EnergiePanelGUI>();
 		menus.p_resultsGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
 		HUD hud = menus.p_HUD_p;	// the revive offer's parts sit under its panel
 		foreach (Component c in new Component[] { hud.btn_revive_refuel, hud.btn_revive_repair, hud.pb_revive_refuel, hud.pb_revive_repair, hud.lbl_revive_refuel_value, hud.lbl_revive_repair_value })
