@@ -22,6 +22,7 @@ public static class GameHost
 		Missions.currentMissions.Clear();
 		Missions.currentDontHitRoadObjectForXMetersMissions.Clear();
 		GarageGUI.carKey = false;
+		CGame.lastGarageMenu = 0;
 		UController.OnButtonPressed = null;
 		UController.OnControllerConnected = null;
 		typeof(Missions).GetField("OnMissionCompleted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);

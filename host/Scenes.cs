@@ -60,6 +60,9 @@ public static class Scenes
 		MenuLayer menus = Obj("MenuLayer", cg.transform).AddComponent<MenuLayer>();
 		menus.p_startGameModeGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
 		menus.p_resultsGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
+		menus.p_resultsGUI_p._onename.Add("Zed");	// the results' rival names, set in the prefab's inspector
+		menus.p_resultsGUI_p._twoname.Add("Rex");
+		menus.p_resultsGUI_p._threename.Add("Kat");
 		Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>();
 		cg.AddComponent<CGame>();
 		cg.SetActive(true);

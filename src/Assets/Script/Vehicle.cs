@@ -53,7 +53,7 @@ public class Vehicle : MonoBehaviour {
 		ANY
 	};
 
-	public enum eUpgradeType { Engine = 0, Armor = 1, Fuel = 2 };
+	public enum eUpgradeType { Armor = 1, Fuel = 2, Engine = 2 };	// the results' fuel button upgrades "Engine": the fuel level the vehicle reads
 
     #region vehicles
     public class VehicleParams {

@@ -297,6 +297,13 @@ public class ResultsGUI : GUIMenu {
 	
 	private IEnumerator InitCashComps() {
 		List<int> items = new List<int>();
+		coinParticlesScript.Activate(_results.CashReward, lbl_cash_val.transform.position, userCashInfoGUI.btn_cash_icon.transform.position);
+		int lastCash = 0;
+		foreach (int c in Util.CreateIntList(_results.CashReward)) {
+			CGame.Instance.player.Cash += c - lastCash;
+			lastCash = c;
+			if (!_isSkipAnimation) yield return new WaitForSeconds(0.05f);
+		}
 		  
 		int endValue2 	  = 0;
 		int endValue3 	  = 0;
