@@ -25,6 +25,13 @@ public static class Scenes
 		return go;
 	}
 
+	// Prefab parts shown and hidden with their owner (a button's or price tag's labels).
+	static void Under(Component owner, params Component[] parts)
+	{
+		foreach (Component c in parts)
+			c.transform.parent = owner.transform;
+	}
+
 	// A part of a prefab: outside the scene until the prefab is instantiated.
 	static T Part<T>(string name, Transform parent) where T : Component
 	{
@@ -60,7 +67,10 @@ public static class Scenes
 		MenuLayer menus = Obj("MenuLayer", cg.transform).AddComponent<MenuLayer>();
 		menus.p_startGameModeGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
 		menus.p_resultsGUI_p.btn_garage.gameObject.AddComponent<ZButton>();
-		Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>();
+		WeaponInfoGUI wi = Obj("PopupLayer", cg.transform).AddComponent<PopupLayer>().p_WeaponPopupGUI_p.p_WeaponInfoGUI;
+		Under(wi.btn_buy_weapon, wi.lbl_buy_now_title, wi.lbl_buy_now_price);
+		Under(wi.btn_ammo_buy, wi.lbl_upgrade_title, wi.lbl_upgrade_ammo_price);
+		Under(wi.btn_lock, wi.lbl_lock, wi.lbl_lock_shadow);
 		cg.AddComponent<CGame>();
 		cg.SetActive(true);
 	}
@@ -250,6 +260,10 @@ public static class Scenes
 		UnityHost.RegisterAsset("DailyBonusGUI", daily);
 		GarageGUI garage = UnityHost.NewPrefab("GarageGUI").AddComponent<GarageGUI>();
 		garage.btn_weapon_select.gameObject.AddComponent<ZButton>();
+		Under(garage.btn_lock, garage.btn_early_unlock_vehicle);	// the unlock offer sits on the lock of a car above the player's level
+		Under(garage.btn_early_unlock_vehicle, garage.lbl_early_unlock_vehicle_title, garage.lbl_early_unlock_vehicle_price);
+		Under(garage.ps_upgrade_armor_price, garage.lbl_upgrade_armor_price);
+		Under(garage.ps_upgrade_fuel_price, garage.lbl_upgrade_fuel_price);
 		UnityHost.RegisterAsset("GarageGUI", garage);
 
 		foreach (Vehicle.eVehicleID id in Enum.GetValues(typeof(Vehicle.eVehicleID)))

@@ -174,7 +174,7 @@ namespace UnityEngine
 
 		static bool IsPrefabName(string n)
 		{
-			return (n.StartsWith("p_") && n.EndsWith("_p") && n.Length > 4) || n.EndsWith("Prefab") || n.EndsWith("prefab");
+			return (n.StartsWith("p_") && n.Length > 2) || n.EndsWith("Prefab") || n.EndsWith("prefab");
 		}
 
 		static void Fill(Component c, List<Type> chain, int depth)

@@ -110,5 +110,6 @@ public class IAPScreenGUI : GUIPopup
 	{
 		SoundManager.Instance.PlayMenuButtonSound();
 		CGame.popupLayer.CloseIAPScreenGUI();
+		CGame.Instance.player.Player_Bz = true;
 	}
 }
