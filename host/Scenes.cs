@@ -124,7 +124,12 @@ public static class Scenes
 	// Levels 2-4 (city, desert, winter): the game logic, the road and road-object generators, the particles, the camera.
 	static void Run()
 	{
-		Camera(typeof(CameraLogic));
+		GameObject cam = Camera(typeof(CameraLogic));
+		GameObject dirt = Obj("FakeLensDirt", cam.transform);	// hidden until FakeLensDirt.Start finds the quality high
+		dirt.AddComponent<MeshRenderer>().enabled = false;
+		dirt.AddComponent<FakeLensDirt>();
+		if (Application.loadedLevel == (int)Game.eLevel.CITY)	// the code names no level for the rain: the city, the one wet map
+			Obj("Rain", null).AddComponent<Rain>();
 		GameObject gl = Obj("Gamelogic", null);
 		gl.SetActive(false);
 		GameObject start = UnityHost.NewPrefab("StartGameScene");
@@ -155,6 +160,16 @@ public static class Scenes
 		pm.SetActive(true);
 	}
 
+	static GameObject Trigger(string name, Transform parent, Vector3 at, Vector3 size)
+	{
+		GameObject go = Obj(name, parent);
+		go.transform.localPosition = at;
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = size;
+		return go;
+	}
+
 	static GameObject Particle(string name)
 	{
 		GameObject p = UnityHost.NewPrefab(name);
@@ -168,7 +183,7 @@ public static class Scenes
 		new object[] { 0, RoadObject.eType.zombie_normal, -2f, 80f, 1f, RoadObject.eType.roadblock_car, 3f, 200f, 1f, RoadObject.eType.zombie_normal, 2f, 300f, 1f, RoadObject.eType.explosive, -3f, 380f, 1f, RoadObject.eType.powerup_fuel, 0f, 460f, 1f },
 		new object[] { 1, RoadObject.eType.zombie_normal, 0f, 60f, 1f, RoadObject.eType.zombie_striker, -2f, 150f, 1f, RoadObject.eType.roadblock_brick, 2f, 260f, 1f, RoadObject.eType.powerup_ammo, 0f, 340f, 1f, RoadObject.eType.roadblock_explodingcar, -3f, 420f, 1f },
 		new object[] { 2, RoadObject.eType.zombie_jumper, 0f, 90f, 1f, RoadObject.eType.zombie_normal, 3f, 160f, 1f, RoadObject.eType.roadblock_car, -2f, 240f, 1f, RoadObject.eType.powerup_coin_pattern_line, 0f, 330f, 1f, RoadObject.eType.powerup_repairkit, 2f, 440f, 1f },
-		new object[] { 3, RoadObject.eType.zombie_striker, 2f, 70f, 1f, RoadObject.eType.zombie_jumper, -2f, 140f, 1f, RoadObject.eType.roadblock_explodingcar, 0f, 230f, 1f, RoadObject.eType.explosive, 3f, 310f, 1f, RoadObject.eType.powerup_nitro, 0f, 410f, 1f },
+		new object[] { 3, RoadObject.eType.zombie_striker, 2f, 70f, 1f, RoadObject.eType.zombie_jumper, -2f, 140f, 1f, RoadObject.eType.roadblock_explodingcar, 0f, 230f, 1f, RoadObject.eType.explosive, 3f, 310f, 1f, RoadObject.eType.powerup_nitro, 0f, 410f, 1f, RoadObject.eType.roadblock_meteor, -3f, 480f, 1f },
 	};
 
 	static void Patterns(Transform all)
@@ -200,7 +215,7 @@ public static class Scenes
 
 	static readonly RoadObject.eType[] RoadObjectTypes = {
 		RoadObject.eType.zombie_normal, RoadObject.eType.zombie_striker, RoadObject.eType.zombie_jumper,
-		RoadObject.eType.roadblock_car, RoadObject.eType.roadblock_explodingcar, RoadObject.eType.roadblock_brick, RoadObject.eType.roadblock_friendmarker,
+		RoadObject.eType.roadblock_car, RoadObject.eType.roadblock_explodingcar, RoadObject.eType.roadblock_brick, RoadObject.eType.roadblock_friendmarker, RoadObject.eType.roadblock_meteor,
 		RoadObject.eType.explosive, RoadObject.eType.powerup_repairkit, RoadObject.eType.powerup_fuel, RoadObject.eType.powerup_nitro,
 		RoadObject.eType.powerup_ammo, RoadObject.eType.powerup_coin,
 	};
@@ -223,6 +238,13 @@ public static class Scenes
 				road.length = (float)r[2];
 				road.width = (float)r[3];
 				road.chance = (float)r[4];
+				if (road.type == Road.eType.urban_crater)	// the crater: the missing left part of the road, at odd metres so no pattern zombie stands in it
+					Trigger("Crater", road.transform, new Vector3(-road.width * 0.6f, 0, 45f), new Vector3(road.width * 0.8f, 2f, 6f)).AddComponent<MissingRoadTrigger>();
+				if (road.type == Road.eType.urban)
+				{
+					RoadTrigger rt = Trigger("RoadTrigger", road.transform, new Vector3(0, 0, 55f), new Vector3(road.width * 2, 2f, 1f)).AddComponent<RoadTrigger>();
+					rt.objs.Add(Obj("RoadTriggerObject", road.transform).AddComponent<RoadTriggerObject>());
+				}
 				UnityHost.RegisterAsset(path, road);
 				RoadPaths.Add(path);
 			}
@@ -240,6 +262,14 @@ public static class Scenes
 			}
 			if (t == RoadObject.eType.roadblock_friendmarker)
 				go.AddComponent<FriendMarker>();
+			if (t < RoadObject.eType.MAX_ZOMBIE)	// the body hides and its gibs show on a hit
+			{
+				Slicer sl = go.AddComponent<Slicer>();
+				for (int i = 0; i < 3; i++)
+					sl.gibs.Add(Obj("gib" + i, sl.gibs_parent.transform));
+			}
+			if (t == RoadObject.eType.powerup_coin)
+				Obj("coin", go.transform).AddComponent<CoinRotateAnim>();
 			RoadObject ro = go.AddComponent<RoadObject>();
 			ro.type = t;
 			ro._collider = box;
