@@ -9,6 +9,13 @@ public class GUIPopup : GUILayer
 		return Mathf.Approximately(transform.localPosition.z, PopupLayer.ACTIVE_Z);
 	}
 
+	// A tap (or release) on a button that takes it
+	protected static bool IsTap(ref POINTER_INFO ptr)
+	{
+		return (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP || ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE)
+			&& ((UIButton)ptr.targetObj).IsReleaseEnabled;
+	}
+
 	protected void BlackGUIBehind()
 	{
 		if (go_black_behind != null)

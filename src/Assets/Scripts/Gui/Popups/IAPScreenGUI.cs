@@ -75,16 +75,7 @@ public class IAPScreenGUI : GUIPopup
 
 	private void OnBtn_Package_Input(ref POINTER_INFO ptr)
 	{
-		switch(ptr.evt)
-		{
-			case POINTER_INFO.INPUT_EVENT.TAP:
-			case POINTER_INFO.INPUT_EVENT.RELEASE:
-				UIButton btn = (UIButton)ptr.targetObj;
-				if (!btn.IsReleaseEnabled)
-					return;
-				OnBuy(IAPPackage.Packages[_packageButtons.IndexOf(btn)]);
-				break;
-		}
+		if (IsTap(ref ptr)) OnBuy(IAPPackage.Packages[_packageButtons.IndexOf((UIButton)ptr.targetObj)]);
 	}
 
 	private void OnBuy(IAPPackage p)
@@ -95,15 +86,7 @@ public class IAPScreenGUI : GUIPopup
 
 	private void OnBtn_Close_Input(ref POINTER_INFO ptr)
 	{
-		switch(ptr.evt)
-		{
-			case POINTER_INFO.INPUT_EVENT.TAP:
-			case POINTER_INFO.INPUT_EVENT.RELEASE:
-				if (!((UIButton)ptr.targetObj).IsReleaseEnabled)
-					return;
-				OnClose();
-				break;
-		}
+		if (IsTap(ref ptr)) OnClose();
 	}
 
 	private void OnClose()

@@ -59,12 +59,6 @@ public class PauseGUI : GUIPopup
 		if (userCashInfoGUI != null) userCashInfoGUI.Refresh();
 	}
 
-	private static bool IsTap(ref POINTER_INFO ptr)
-	{
-		return (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP || ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE)
-			&& ((UIButton)ptr.targetObj).IsReleaseEnabled;
-	}
-
 	private void OnBtn_Resume_Input(ref POINTER_INFO ptr)
 	{
 		if (IsTap(ref ptr)) OnResume();

@@ -33,15 +33,7 @@ public class UnlockPopupGUI : GUIPopup
 
 	private void OnBtn_Ok_Input(ref POINTER_INFO ptr)
 	{
-		switch(ptr.evt)
-		{
-			case POINTER_INFO.INPUT_EVENT.TAP:
-			case POINTER_INFO.INPUT_EVENT.RELEASE:
-				if (!((UIButton)ptr.targetObj).IsReleaseEnabled)
-					return;
-				OnOk();
-				break;
-		}
+		if (IsTap(ref ptr)) OnOk();
 	}
 
 	private void OnOk()

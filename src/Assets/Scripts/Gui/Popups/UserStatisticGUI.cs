@@ -45,15 +45,7 @@ public class UserStatisticGUI : GUIPopup
 
 	private void OnBtn_Back_Input(ref POINTER_INFO ptr)
 	{
-		switch(ptr.evt)
-		{
-			case POINTER_INFO.INPUT_EVENT.TAP:
-			case POINTER_INFO.INPUT_EVENT.RELEASE:
-				if (!((UIButton)ptr.targetObj).IsReleaseEnabled)
-					return;
-				OnBack();
-				break;
-		}
+		if (IsTap(ref ptr)) OnBack();
 	}
 
 	private void OnBack()
