@@ -460,7 +460,7 @@ namespace UnityEngine
 				catch (Exception e) { LogException(e); }
 			}
 			else Debug.LogError("Level " + n + " couldn't be loaded because it has not been added to the build settings.");
-			foreach (MonoBehaviour b in Scripts(false)) if (b.awoken && !b.destroyed) Call(b, "OnLevelWasLoaded", n, true);
+			SendAll("OnLevelWasLoaded", n, true);
 		}
 
 		internal static void SendAll(string name, object arg, bool hasArg)
