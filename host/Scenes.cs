@@ -149,7 +149,7 @@ public static class Scenes
 		Patterns(gen.globalPatternsParent);
 		gen.objectPoolItems = new List<RoadObjectGenerator.ObjectPoolItem>();
 		foreach (RoadObject.eType t in RoadObjectTypes)
-			gen.objectPoolItems.Add(new RoadObjectGenerator.ObjectPoolItem { type = t, startCount = 2, paths = new List<string> { "RoadObjects/" + t } });
+			gen.objectPoolItems.Add(new RoadObjectGenerator.ObjectPoolItem { type = t, startCount = 4, paths = new List<string> { "RoadObjects/" + t } });
 		rog.SetActive(true);
 
 		GameObject pm = Obj("ParticleManager", null);
@@ -260,6 +260,8 @@ public static class Scenes
 				go.AddComponent<Animation>().clip = Resources.Load<AnimationClip>(t.ToString());
 				go.AddComponent<Rigidbody>().isKinematic = true;
 			}
+			if (t == RoadObject.eType.roadblock_explodingcar)	// it jumps at the car and falls
+				go.AddComponent<Rigidbody>();
 			if (t == RoadObject.eType.roadblock_friendmarker)
 				go.AddComponent<FriendMarker>();
 			if (t < RoadObject.eType.MAX_ZOMBIE)	// the body hides and its gibs show on a hit
@@ -272,6 +274,7 @@ public static class Scenes
 				Obj("coin", go.transform).AddComponent<CoinRotateAnim>();
 			RoadObject ro = go.AddComponent<RoadObject>();
 			ro.type = t;
+			Object.DestroyImmediate(ro._collider.gameObject);	// only the box the prefab holds
 			ro._collider = box;
 			ro.FX = new ParticleSystem[0];
 			UnityHost.RegisterAsset("RoadObjects/" + t, go.transform);

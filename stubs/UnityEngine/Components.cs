@@ -50,7 +50,7 @@ namespace UnityEngine
 		public bool isKinematic, useGravity = true;
 		static Vector3 Change(Vector3 f, ForceMode mode, float mass)
 		{
-			float step = UnityHost.FrameTime;
+			float step = 0.02f;	// a force acts over one physics step: Unity's default Time.fixedDeltaTime
 			switch (mode) {
 				case ForceMode.Impulse: return f / mass;
 				case ForceMode.VelocityChange: return f;
@@ -67,6 +67,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			hitInfo = default(RaycastHit);

@@ -481,7 +481,11 @@ namespace UnityEngine
 			foreach (GameObject g in Scene()) {
 				if (!g.activeInHierarchy) continue;
 				foreach (Component c in g.components) {
-					if (c is Rigidbody && !((Rigidbody)c).isKinematic) c.transform.position += ((Rigidbody)c).velocity * dt;
+					if (c is Rigidbody && !((Rigidbody)c).isKinematic) {
+						Rigidbody r = (Rigidbody)c;
+						if (r.useGravity) r.velocity += UnityEngine.Physics.gravity * dt;
+						c.transform.position += r.velocity * dt;
+					}
 					if (c is Collider && ((Collider)c).enabled) cols.Add((Collider)c);
 				}
 			}
@@ -491,7 +495,8 @@ namespace UnityEngine
 			List<Collider[]> hits = new List<Collider[]>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++) {
-					if ((bodies[i] is null && bodies[j] is null) || !bounds[i].Intersects(bounds[j])) continue;
+					// as Unity: no contact without a body, nor between two colliders of one body
+					if ((bodies[i] is null && bodies[j] is null) || bodies[i] == (object)bodies[j] || !bounds[i].Intersects(bounds[j])) continue;
 					int a = cols[i].GetInstanceID(), b = cols[j].GetInstanceID();
 					long key = a < b ? ((long)a << 32) | (uint)b : ((long)b << 32) | (uint)a;
 					now.Add(key);

@@ -139,7 +139,7 @@ namespace UnityEngine
 		public Animation animation { get { return Engine.Shortcut<Animation>(this); } }
 		public Renderer renderer { get { return Engine.Shortcut<Renderer>(this); } }
 		public Collider collider { get { return Engine.Shortcut<Collider>(this); } }
-		public Rigidbody rigidbody { get { return Engine.Shortcut<Rigidbody>(this); } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }	// as Unity's: null where there is none
 		public ParticleSystem particleSystem { get { return Engine.Shortcut<ParticleSystem>(this); } }
 		public AudioSource audio { get { return Engine.Shortcut<AudioSource>(this); } }
 

@@ -52,11 +52,53 @@ public class RunTests : GameTest
 		Assert.Contains((distance / 1000f).ToString("0.00") + " km", Screen());
 	}
 
+	// A road object of the pool put on the road as the generator puts it; the generator switches its collider on 100 m ahead.
+	static RoadObject Place(RoadObject.eType type, float x, float z)
+	{
+		RoadObject ro = Array.Find(UnityEngine.Object.FindObjectsOfType<RoadObject>(), r => r.type == type && !r.isActive);
+		ro.Activate();
+		ro.transform.position = new Vector3(x, 0, z);
+		return ro;
+	}
+
+	static float RunUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 300 && !done(); i++)
+			UnityHost.RunFrame();
+		Assert.True(done(), Screen());
+		return Run.vehicle.transform.position.z;
+	}
+
+	[Fact]
+	public void OnlyTheCarHitsWhatIsInItsLaneWhereItIsAndAnAmmoPickUpArmsTheGun()
+	{
+		StartOnTheCityMap();
+		Vector3 car = Run.vehicle.transform.position;
+		RoadObject first = Place(RoadObject.eType.zombie_normal, car.x, car.z + 120), beside = Place(RoadObject.eType.zombie_normal, car.x + 9, car.z + 120);
+		RoadObject second = Place(RoadObject.eType.zombie_normal, car.x, car.z + 140);
+		Assert.InRange(RunUntil(() => !first.isActive), car.z + 115, car.z + 120);	// where the car's front meets it
+		Assert.True(beside.isActive);
+		Assert.StartsWith("+", CGame.menuLayer.hud.lbl_plusscore.Text);
+		RunUntil(() => !second.isActive);
+		Assert.True(CGame.menuLayer.hud.go_combo_comp.activeSelf);	// two kills in a row
+		Assert.Null(Run.vehicle.Weapon);
+
+		car = Run.vehicle.transform.position;
+		RoadObject ammo = Place(RoadObject.eType.powerup_ammo, car.x, car.z + 90);
+		RunUntil(() => !ammo.isActive);
+		int magazines = Run.vehicle.Weapon.Magazines;
+		car = Run.vehicle.transform.position;
+		RoadObject target = Place(RoadObject.eType.zombie_normal, car.x + 6, car.z + 90);	// beside the lane, in the gun's range
+		Assert.True(RunUntil(() => !target.isActive) < car.z + 90 - 10);
+		Assert.True(Run.vehicle.Weapon.Magazines <= magazines - 2);
+	}
+
 	[Fact]
 	public void KillsWithinTheComboDeadtimeMultiplyAndTheComboScoreIsBankedOnceItRunsOut()
 	{
 		StartOnTheCityMap();
 		HUD hud = CGame.menuLayer.hud;
+		RoadObjectGenerator.instance.DeInit();	// an empty road ahead: only these kills count
 		for (int i = 0; i < 3; i++)
 		{
 			Run.AddScore(100, GameMode.eScoreReason.zombie_killed);
