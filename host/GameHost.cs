@@ -22,6 +22,7 @@ public static class GameHost
 		Missions.currentMissions.Clear();
 		Missions.currentDontHitRoadObjectForXMetersMissions.Clear();
 		GarageGUI.carKey = false;
+		Player.MAX_ENERGY = 5;
 		CGame.lastGarageMenu = 0;
 		UController.OnButtonPressed = null;
 		UController.OnControllerConnected = null;

@@ -57,6 +57,28 @@ public class GarageTests : GameTest
 		Assert.NotNull(Object.FindObjectOfType<MapGUI>());
 	}
 
+	[Fact]
+	public void TheControllersBuyNowUpgradesTheEnergyOnlyWhenPaidAndTheUpgradeLasts()
+	{
+		Boot();
+		Tap("btn_play");
+		Tap("btn_getIt");
+		UnityHost.RunSeconds(3);
+		Tap("btn_upgrade");					// the energy panel's upgrade
+		GameHost.Connect(true);
+		GameHost.Press("OK");				// Buy now, answered unpaid
+		Assert.Equal(5, player.GetEnergy());
+		Assert.False(PlayerPrefs.HasKey("isplayerMax_Energy"));
+		UnityHost.BillingAnswer = code => code;
+		GameHost.Press("OK");				// paid
+		Assert.Equal(15, player.GetEnergy());
+		Assert.Null(Object.FindObjectOfType<EnergieUpgradeGUI>());
+
+		Boot();
+		Assert.Equal(15, player.GetMaxEnergy());
+		Assert.Equal(15, player.GetEnergy());
+	}
+
 	// Issue 3's rule, as the weapon screen calls the player: bought once, each ammo upgrade at its price, refused at the limit.
 	[Fact]
 	public void AWeaponIsBoughtAndUpgradedToItsLimit()

@@ -45,6 +45,8 @@ public class CGame : MonoBehaviour
 
 		PluginManager.Init();
 		ServerData.MissionParams = null;	// the server answers once the player is loaded
+		if (PlayerPrefs.GetInt("isplayerMax_Energy", 0) == 1)
+			Player.MAX_ENERGY = 15;	// the energy upgrade bought (EnergieUpgradeGUI.OnBuy)
 		player = new Player();
 		ServerData.Receive();
 	}

@@ -75,7 +75,7 @@ public class EnergieUpgradeGUI : GUIPopup
 	#region Init OK Buttons
 	private void InitOkButtons()
 	{
-		btn_buy.OnPressInput = OnBuy;
+		btn_buy.OnPressInput = BuyFullRechargeEnergy;
 		btn_cancel.OnPressInput = OnClose;
 		
 		List<UIButton> list = new List<UIButton>
@@ -99,12 +99,18 @@ public class EnergieUpgradeGUI : GUIPopup
 			if(!((UIButton)ptr.targetObj).IsReleaseEnabled)
 				return;           
             
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"); 
-            jo.Call("FullRechargeEnergy");
+            BuyFullRechargeEnergy();
         
             break;
 		}
+	}
+
+	// The billing SDK answers with msg("FullRechargeEnergy") once paid
+	private void BuyFullRechargeEnergy()
+	{
+            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"); 
+            jo.Call("FullRechargeEnergy");
 	}
     
     public void msg(string str)
