@@ -166,7 +166,8 @@ public static class GameHost
 			foreach (UIButton b in buttons)
 			{
 				string text = b.spriteText != null ? Label(b.spriteText) : "";
-				sb.Append("  (").Append(b.name).Append(text == "" ? "" : " \"" + text.Replace("\n", " ") + "\"").Append(b.controlState == UIButton.CONTROL_STATE.DISABLED ? " disabled" : "").Append(")\n");
+				sb.Append("  (").Append(b.name).Append(text == "" ? "" : " \"" + text.Replace("\n", " ") + "\"").Append(b.controlState == UIButton.CONTROL_STATE.DISABLED ? " disabled" : "")
+					.Append(Storage.Instance != null && Storage.Instance.go_controller_cursor.transform.parent == b.transform ? " <- cursor" : "").Append(")\n");
 			}
 		}
 		if (UnityHost.LastGUI.Count > 0)

@@ -37,5 +37,30 @@ public class ControllerTests : GameTest
 		Assert.Null(Object.FindObjectOfType<OptionsGUI>());
 		Assert.False(CGame.popupLayer.HasPopup());
 		Assert.Equal(menu.btn_options.transform, Cursor);
+
+		Tap("btn_play");	// the garage, past its tutorial: the day's bonus, the first car bought, the maps and back
+		Tap("btn_getIt");
+		GameHost.Wait(2);
+		Tap("btn_buy_vehicle");
+		Tap("btn_play");
+		Tap("btn_back");
+		GarageGUI garage = Object.FindObjectOfType<GarageGUI>();
+		for (int i = 0; i < 12 && Cursor != garage.btn_right.transform; i++)
+		{
+			GameHost.Press("RIGHT");
+			Assert.True(Cursor.gameObject.activeInHierarchy);	// never on a hidden button
+		}
+		GameHost.Press("OK");	// ">" and again: the cursor stays on it
+		GameHost.Press("OK");
+		Assert.Equal(Vehicle.eVehicleID.Buggy, player.SelectedVehicleID);
+		Assert.Equal(garage.btn_right.transform, Cursor);
+		GameHost.Press("LEFT");
+		GameHost.Press("LEFT");
+		Assert.Equal(garage.btn_left.transform, Cursor);
+		GameHost.Press("OK");	// "<"
+		Assert.Equal(Vehicle.eVehicleID.Jeep, player.SelectedVehicleID);
+		GameHost.Connect(false);
+		GameHost.Press("OK");
+		Assert.Equal(Vehicle.eVehicleID.Jeep, player.SelectedVehicleID);
 	}
 }

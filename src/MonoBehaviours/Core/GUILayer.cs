@@ -24,12 +24,13 @@ public class GUILayer: MonoBehaviour
 		Storage.Instance.go_controller_cursor.transform.parent = Storage.Instance.transform;
 		Storage.Instance.go_controller_cursor.transform.position = new Vector3(0f,10000f,0f);
 		_allButtons = buttons;
+		UIButton selected = (_selectedOkButton >= 0 && _selectedOkButton < _okButtons.Count) ? _okButtons[_selectedOkButton] : null;
 		_okButtons.Clear();
 		foreach(UIButton button in buttons)
 		{
 			AddOkButton(button);
 		}
-		_selectedOkButton = selectedIndex;
+		_selectedOkButton = (selected != null && _okButtons.Contains(selected)) ? _okButtons.IndexOf(selected) : selectedIndex;
 		UpdateOkButtonSelection();
 	}
 
@@ -45,7 +46,7 @@ public class GUILayer: MonoBehaviour
 			if(_okButtons != null)
 			{	
 				ReInitByController();
-				_okButtons.RemoveAll(btn => !btn.gameObject.activeSelf || btn.controlState == UIButton.CONTROL_STATE.DISABLED);
+				_okButtons.RemoveAll(btn => !btn.gameObject.activeInHierarchy || btn.controlState == UIButton.CONTROL_STATE.DISABLED);
 				for(int i = 0 ; i < _okButtons.Count; i++)
 				{
 					_okButtons[i].SetControlState(i == _selectedOkButton ? UIButton.CONTROL_STATE.ACTIVE :  UIButton.CONTROL_STATE.NORMAL );
@@ -170,7 +171,7 @@ public class GUILayer: MonoBehaviour
 
 	protected void AddOkButton(UIButton button)
 	{
-		if(button != null && button.gameObject.activeSelf && button.controlState != UIButton.CONTROL_STATE.DISABLED)
+		if(button != null && button.gameObject.activeInHierarchy && button.controlState != UIButton.CONTROL_STATE.DISABLED)
 		{
 			_okButtons.Add(button);
 
