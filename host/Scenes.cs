@@ -82,6 +82,9 @@ public static class Scenes
 		Under(wi.btn_buy_weapon, wi.lbl_buy_now_title, wi.lbl_buy_now_price);
 		Under(wi.btn_ammo_buy, wi.lbl_upgrade_title, wi.lbl_upgrade_ammo_price);
 		Under(wi.btn_lock, wi.lbl_lock, wi.lbl_lock_shadow);
+		Under(popups.p_EnergieBuyGUI_p.btn_free, popups.p_EnergieBuyGUI_p.lbl_free);
+		RemindPopupGUI remind = popups.p_RemindPopupGUI_p;
+		Under(remind.btn_upgrade, remind.lbl_upgrade_title, remind.lbl_upgrade_price);
 		cg.AddComponent<CGame>();
 		cg.SetActive(true);
 	}
@@ -286,6 +289,7 @@ public static class Scenes
 		for (int i = 0; i < 3; i++)
 			menu.storyLabels[i] = Part<SpriteText>("lbl_story" + i, menu.transform);
 		Object.DestroyImmediate(menu.pop.gameObject);	// found at Start, not set in the scene
+		Under(menu.bt.transform, menu.btn_play, menu.lbl_play, menu.btn_options, menu.btn_leaderboard, menu.btn_stats, menu.btn_facebook_login, menu.btn_facebook_logout, menu.btn_moregames);	// shown once a name is given
 		UnityHost.RegisterAsset("MainMenuGUI", menu);
 		MapGUI maps = UnityHost.NewPrefab("MapGUI").AddComponent<MapGUI>();
 		maps.p_mapItemGUIs = new List<MapItemGUI>();
@@ -317,7 +321,12 @@ public static class Scenes
 		Under(garage.btn_early_unlock_vehicle, garage.lbl_early_unlock_vehicle_title, garage.lbl_early_unlock_vehicle_price);
 		Under(garage.ps_upgrade_armor_price, garage.lbl_upgrade_armor_price);
 		Under(garage.ps_upgrade_fuel_price, garage.lbl_upgrade_fuel_price);
+		garage._carKey = "Energy already upgraded";	// shown for 2 s instead of the upgrade offer
 		UnityHost.RegisterAsset("GarageGUI", garage);
+		OptionsGUI options = UnityHost.NewPrefab("OptionsGUI").AddComponent<OptionsGUI>();
+		Under(options.go_like_coins.transform, options.lbl_like_coins);	// the like reward, on the like button
+		Under(options.btn_like, options.go_like_coins.transform);
+		UnityHost.RegisterAsset("OptionsGUI", options);
 		GameCreditsGUI credits = UnityHost.NewPrefab("GameCreditsGUI").AddComponent<GameCreditsGUI>();
 		foreach (Component item in new Component[] { credits.p_GameCreditsTitle, credits.p_GameCreditsName, credits.p_GameCreditsStartEmpty.transform, credits.p_GameCreditsEmpty.transform })
 			item.gameObject.AddComponent<UIListItemContainer>();

@@ -14,7 +14,7 @@ namespace UnityEngine
 		public static void LoadLevel(int index) { Engine.pendingLevel = index; }
 		public static NetworkReachability internetReachability { get { return UnityHost.InternetReachability; } }
 		public static void OpenURL(string url) { UnityHost.OpenedUrls.Add(url); }
-		public static void Quit() { UnityHost.QuitRequested = true; }
+		public static void Quit() { Engine.Quit(); }
 		public static bool isEditor { get { return false; } }
 	}
 

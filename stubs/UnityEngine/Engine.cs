@@ -409,7 +409,7 @@ namespace UnityEngine
 		internal static void AndroidCall(string method, object[] args)
 		{
 			UnityHost.AndroidCalls.Add(args.Length == 0 ? method : method + "(" + string.Join(",", args) + ")");
-			if (method == "exit") UnityHost.QuitRequested = true;
+			if (method == "exit") Quit();
 			else billing.Add(UnityHost.BillingAnswer(method));
 		}
 
@@ -421,6 +421,14 @@ namespace UnityEngine
 				foreach (GameObject g in Scene())
 					if (g.activeInHierarchy && g.components.Any(c => c is MonoBehaviour && Methods(c.GetType(), "msg").Any(m => m.GetParameters().Length == 1)))
 						SendMessage(g, "msg", a, true, false);
+		}
+
+		// the app quits: the scripts get OnApplicationQuit once, as Unity sends it
+		internal static void Quit()
+		{
+			if (UnityHost.QuitRequested) return;
+			UnityHost.QuitRequested = true;
+			SendAll("OnApplicationQuit", null, false);
 		}
 
 		// ---- the frame ----

@@ -48,7 +48,7 @@ namespace UnityEngine
 		public static void TypeGUI(string text) { GUI.pendingType = text; }
 
 		public static void SendApplicationPause(bool paused) { Engine.SendAll("OnApplicationPause", paused, true); }
-		public static void SendApplicationQuit() { Engine.SendAll("OnApplicationQuit", null, false); }
+		public static void SendApplicationQuit() { Engine.Quit(); }
 
 		public static IEnumerable<GameObject> SceneObjects { get { return Engine.Scene(); } }
 

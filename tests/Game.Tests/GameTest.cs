@@ -18,6 +18,15 @@ public abstract class GameTest : IDisposable
 		GameHost.Boot(prefsFile, online);
 	}
 
+	// A first start through the name form and the 18+ check (yes): the menu's buttons show once a name is given.
+	protected void FirstStart()
+	{
+		Boot();
+		GameHost.Type("Bob");
+		GameHost.Click("button_1");
+		Tap("btn_ok");
+	}
+
 	// The host's own screen dump: the active GUIs, their labels and buttons.
 	protected static string Screen()
 	{

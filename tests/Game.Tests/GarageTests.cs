@@ -18,7 +18,7 @@ public class GarageTests : GameTest
 	[Fact]
 	public void GarageBuysAndUpgradesWithCashAndItsShopGrantsOnlyWhatIsPaid()
 	{
-		Boot();
+		FirstStart();
 		Tap("btn_play");
 		Tap("btn_getIt");					// the first day's bonus: 5,500 + 500
 		UnityHost.RunSeconds(3);
@@ -60,7 +60,7 @@ public class GarageTests : GameTest
 	[Fact]
 	public void TheControllersBuyNowUpgradesTheEnergyOnlyWhenPaidAndTheUpgradeLasts()
 	{
-		Boot();
+		FirstStart();
 		Tap("btn_play");
 		Tap("btn_getIt");
 		UnityHost.RunSeconds(3);

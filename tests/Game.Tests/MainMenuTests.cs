@@ -8,8 +8,9 @@ public class MainMenuTests : GameTest
 	public void FirstStartAsksNameAndAgeThenTheMenuWorksAndTheNextStartsLoadThePlayer()
 	{
 		Boot();
-		GameHost.Click("button_1");	// no name typed: the form stays
+		GameHost.Click("button_1");	// no name typed: the form stays, the menu's buttons hidden
 		Assert.Contains("[textfield]", Screen());
+		Assert.DoesNotContain("btn_play", Screen());
 		GameHost.Type("Bob");
 		GameHost.Click("button_1");
 		Assert.DoesNotContain("[textfield]", Screen());
@@ -50,12 +51,13 @@ public class MainMenuTests : GameTest
 		GameHost.Press("BACK");
 		Tap("btn_ok");	// quit: yes
 		Assert.True(UnityHost.QuitRequested);
+		Assert.Equal(new[] { 86400, 172800, 259200 }, PluginManager.core.notifications.ConvertAll(n => n.Key));	// OnApplicationQuit
 	}
 
 	[Fact]
 	public void CheckDailyBonusShowsTheBonusOnceADay()
 	{
-		Boot();
+		FirstStart();
 		Tap("btn_play");
 		Tap("btn_getIt");
 		GameHost.Wait(2);

@@ -6,7 +6,7 @@ public class MapAndStartTests : GameTest
 	[Fact]
 	public void ABoughtMapOpensTheStartScreenWherePerkMissionAndEnergyLeadToARun()
 	{
-		Boot();
+		FirstStart();
 		player.Level = 5;	// a player who has played a while
 		player.Cash = 30000;
 		Tap("btn_play");

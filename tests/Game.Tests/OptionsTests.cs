@@ -12,7 +12,7 @@ public class OptionsTests : GameTest
 	[Fact]
 	public void SettingsAreSavedAndKeptOnTheNextStartAndTheCreditsScroll()
 	{
-		Boot();
+		FirstStart();
 		Assert.True(MenuMusicPlays());
 		Tap("btn_options");
 		foreach (string b in new[] { "btn_music_on", "btn_voice_on", "btn_blood_on", "btn_control_tilt", "btn_quality_low", "btn_rate", "btn_credits" })
@@ -41,5 +41,21 @@ public class OptionsTests : GameTest
 		Localization.Instance.ChangeNextLanguage();	// no button calls it in this build: it cycles on from the Chinese the game sets
 		Assert.Equal((int)Language.eLanguage.Japanese, PlayerPrefs.GetInt("Lang"));
 		Assert.DoesNotContain(UnityHost.Log, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void TheMusicSwitchInARunsPauseMenuStopsTheRunsMusic()
+	{
+		Boot();
+		CGame.Instance.ChangeScene(Map.eMapId.city);
+		UnityHost.RunFrames(5);
+		Tap("btn_start");
+		GameHost.Wait(3);
+		AudioSource music = SoundManager.Instance.Sound2dSource.transform.Find("Music_Ingame").GetComponent<AudioSource>();
+		Assert.True(music.isPlaying);
+		Tap("btn_pause");
+		Tap("btn_options");
+		Tap("btn_music_on");
+		Assert.False(music.isPlaying);
 	}
 }

@@ -8,7 +8,7 @@ public class ResultsTests : GameTest
 	[Fact]
 	public void ARunsResultsPayItsCashAndSkippedMissionsLevelUpWithTheirUnlock()
 	{
-		Boot();
+		FirstStart();
 		Tap("btn_play");
 		Tap("btn_getIt");
 		GameHost.Wait(3);

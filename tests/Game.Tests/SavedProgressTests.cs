@@ -37,7 +37,7 @@ public class SavedProgressTests : GameTest, IDisposable
 	[Fact]
 	public void ProgressLastsToTheNextStartAndTheKeyComesBackWithTime()
 	{
-		Boot();
+		FirstStart();
 		Tap("btn_play");
 		Tap("btn_buy_vehicle");
 		Assert.Contains("\"1\"", MiniJSON.JsonEncode(Cloud()["OV"]));
@@ -83,7 +83,7 @@ public class SavedProgressTests : GameTest, IDisposable
 	[Fact]
 	public void WithCloudOnAStartMergesTheHigherValuesAndOwnedItemsAndSavesBack()
 	{
-		Boot();
+		FirstStart();
 		Tap("btn_play");
 		Tap("btn_buy_vehicle");
 		int cash = player.Cash;
@@ -106,10 +106,7 @@ public class SavedProgressTests : GameTest, IDisposable
 	[InlineData(0)]
 	public void ACloudCopyIsAskedForWhenUnsetAndLeftAloneWhenOff(int cloudEnabled)
 	{
-		Boot();
-		GameHost.Type("Bob");
-		GameHost.Click("button_1");
-		Tap("btn_ok");
+		FirstStart();
 		Quit();
 		if (cloudEnabled == 0)
 			PlayerPrefs.SetInt("CloudEnabled", 0);

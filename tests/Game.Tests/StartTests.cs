@@ -11,7 +11,7 @@ public class StartTests : GameTest
 
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.NotNull(Object.FindObjectOfType<MainMenuGUI>());
-		Assert.Contains("btn_play", Screen());
+		Assert.Contains("[textfield]", Screen());	// the name form
 		Hashtable saved = MiniJSON.JsonDecode(RC4.Decrypt("RC4_KEY_PLACEHOLDER", PlayerPrefs.GetString("PlayerData", ""))) as Hashtable;
 		Assert.Equal("5500", saved["C"]);
 		Assert.Equal("1", saved["L"]);

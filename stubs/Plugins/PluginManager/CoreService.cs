@@ -35,5 +35,6 @@ public class CoreService
 	public void SendLocalNotification(int delaySeconds, string text)
 	{
 		notifications.Add(new KeyValuePair<int, string>(delaySeconds, text));
+		UnityEngine.Debug.Log("Local notification in " + delaySeconds + " s: " + text);	// what the device would show then
 	}
 }

@@ -133,9 +133,11 @@ public class SoundManager : MonoBehaviour
 		PlayMusic(eSounds.Music_Menu);
 	}
 
+	// The music switch: stops whatever music plays (the menu's, a run's or the end game's)
 	public void StopMenuMusic()
 	{
-		stopSound(eSounds.Music_Menu);
+		for (eSounds m = eSounds.Music_Menu; m <= eSounds.Music_EndGame; m++)
+			stopSound(m);
 	}
 
 	public void PlayIngameMusic()
