@@ -9,9 +9,9 @@ public class ControllerTests : GameTest
 	public void ControllerAnswersTheAgeCheckMovesThroughTheMainMenuAndOpensAndClosesOptions()
 	{
 		Boot();
+		GameHost.Connect(true);	// from the start: the menu's buttons come into the ring once a name is given
 		GameHost.Type("Bob");
 		GameHost.Click("button_1");
-		GameHost.Connect(true);
 		GameHost.Press("OK");	// the age check is the top popup: its first button, Yes
 		Assert.True(player.Is18Checked);
 

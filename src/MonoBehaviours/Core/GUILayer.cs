@@ -46,7 +46,7 @@ public class GUILayer: MonoBehaviour
 			if(_okButtons != null)
 			{	
 				ReInitByController();
-				_okButtons.RemoveAll(btn => !btn.gameObject.activeInHierarchy || btn.controlState == UIButton.CONTROL_STATE.DISABLED);
+				_okButtons.RemoveAll(btn => !IsShown(btn) || btn.controlState == UIButton.CONTROL_STATE.DISABLED);
 				for(int i = 0 ; i < _okButtons.Count; i++)
 				{
 					_okButtons[i].SetControlState(i == _selectedOkButton ? UIButton.CONTROL_STATE.ACTIVE :  UIButton.CONTROL_STATE.NORMAL );
@@ -169,9 +169,22 @@ public class GUILayer: MonoBehaviour
 		}
 	}
 
+	// Shown with this GUI: the button and its parents are active, but for this GUI itself, which may wait hidden to be shown
+	private bool IsShown(UIButton button)
+	{
+		for(Transform t = button.transform; t != null && t != transform; t = t.parent)
+		{
+			if(!t.gameObject.activeSelf)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
 	protected void AddOkButton(UIButton button)
 	{
-		if(button != null && button.gameObject.activeInHierarchy && button.controlState != UIButton.CONTROL_STATE.DISABLED)
+		if(button != null && IsShown(button) && button.controlState != UIButton.CONTROL_STATE.DISABLED)
 		{
 			_okButtons.Add(button);
 

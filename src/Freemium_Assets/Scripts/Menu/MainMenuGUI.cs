@@ -136,6 +136,7 @@ public class MainMenuGUI : GUIMenu {
 					exitname = false;
 					PlayerPrefs.SetInt("PlayerNameNum", 1);
 					bt.active = true;
+					InitOkButtons();
 					pop.check18GUI.gameObject.active = true;
 					
 				}
