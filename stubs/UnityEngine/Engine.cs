@@ -503,8 +503,8 @@ namespace UnityEngine
 			List<Collider[]> hits = new List<Collider[]>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++) {
-					// as Unity: no contact without a body, nor between two colliders of one body
-					if ((bodies[i] is null && bodies[j] is null) || bodies[i] == (object)bodies[j] || !bounds[i].Intersects(bounds[j])) continue;
+					// as Unity: no contact without a body (both null), nor between two colliders of one body
+					if (ReferenceEquals(bodies[i], bodies[j]) || !bounds[i].Intersects(bounds[j])) continue;
 					int a = cols[i].GetInstanceID(), b = cols[j].GetInstanceID();
 					long key = a < b ? ((long)a << 32) | (uint)b : ((long)b << 32) | (uint)a;
 					now.Add(key);

@@ -30,7 +30,8 @@ public class GUILayer: MonoBehaviour
 		{
 			AddOkButton(button);
 		}
-		_selectedOkButton = (selected != null && _okButtons.Contains(selected)) ? _okButtons.IndexOf(selected) : selectedIndex;
+		int kept = _okButtons.IndexOf(selected);	// the same button, when still in the ring
+		_selectedOkButton = kept >= 0 ? kept : selectedIndex;
 		UpdateOkButtonSelection();
 	}
 
