@@ -83,8 +83,9 @@ public static class Scenes
 		Under(wi.btn_ammo_buy, wi.lbl_upgrade_title, wi.lbl_upgrade_ammo_price);
 		Under(wi.btn_lock, wi.lbl_lock, wi.lbl_lock_shadow);
 		Under(popups.p_EnergieBuyGUI_p.btn_free, popups.p_EnergieBuyGUI_p.lbl_free);
+		Under(popups.p_EnergieBuyGUI_p.btn_buy_coin, popups.p_EnergieBuyGUI_p.lbl_coin_value);
 		RemindPopupGUI remind = popups.p_RemindPopupGUI_p;
-		Under(remind.btn_upgrade, remind.lbl_upgrade_title, remind.lbl_upgrade_price);
+		Under(remind.btn_upgrade, remind.lbl_upgrade_title);
 		cg.AddComponent<CGame>();
 		cg.SetActive(true);
 	}

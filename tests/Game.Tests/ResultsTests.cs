@@ -19,7 +19,9 @@ public class ResultsTests : GameTest
 		Tap("btn_start");
 		for (int i = 0; i < 120 && Object.FindObjectOfType<Results1GUI>() == null; i++)
 			GameHost.Wait(1);	// the car runs out of fuel
-		GameHost.Wait(3);
+		GameHost.Connect(true);	// while the results count up: the cursor goes to Continue once it shows
+		GameHost.Wait(5);
+		Assert.Same(Object.FindObjectOfType<Results1GUI>().btn_continue.transform, Storage.Instance.go_controller_cursor.transform.parent);
 
 		Results r = typeof(Results1GUI).GetField("_results", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<Results1GUI>()) as Results;
 		Assert.True(r.Distance > 0 && r.CashReward >= (int)(r.Distance * 0.075f));

@@ -169,6 +169,7 @@ public class Results1GUI : GUIMenu
 		
 		_isSkipAnimation = true;
 
+		_selectedOkButton = -1;	// the cursor goes to Continue, first in the ring
 		InitOkButtons();
 		InitBackButton(() => {CGame.Instance.StartCoroutine(OnContinue());});
 	}
