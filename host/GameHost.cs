@@ -43,7 +43,7 @@ public static class GameHost
 		int bestRank = int.MinValue, seen = 0;
 		foreach (UIButton b in Object.FindObjectsOfType<UIButton>())
 		{
-			if (b.name != name || !b.gameObject.activeInHierarchy)
+			if (b.name != name || !b.gameObject.activeInHierarchy || Covered(b.transform))
 				continue;
 			GUILayer owner = Owner(b.transform);
 			int rank = owner == null ? -1 : GUILayer.layers.IndexOf(owner);
@@ -69,6 +69,16 @@ public static class GameHost
 		}
 		UnityHost.RunFrames(5);
 		return true;
+	}
+
+	// As EZGUI's touch, which the nearest collider takes: a popup's backdrop, over the whole screen, covers the buttons behind it.
+	static bool Covered(Transform b)
+	{
+		foreach (GUIPopup p in Object.FindObjectsOfType<GUIPopup>())
+			foreach (Collider c in p.GetComponentsInChildren<Collider>())
+				if (c.transform.parent == p.transform && c.bounds.center.z < b.position.z)
+					return true;
+		return false;
 	}
 
 	static GUILayer Owner(Transform t)
@@ -110,7 +120,7 @@ public static class GameHost
 
 	public static void Connect(bool connected)
 	{
-		UnityHost.JoystickNames = connected ? new[] { "Controller" } : new string[0];
+		UnityHost.JoystickNames = new[] { connected ? "Controller" : "" };	// as Unity: an unplugged controller keeps its slot, with no name
 		UnityHost.RunFrames(2);
 	}
 
@@ -202,7 +212,10 @@ public static class GameHost
 		{
 			case "tap":
 				string[] t = arg.Split(' ');
-				if (!Tap(t[0], t.Length > 1 ? int.Parse(t[1]) : 1)) output("no active button " + arg);
+				int nth = 1;
+				if (t.Length > 2 || (t.Length == 2 && !int.TryParse(t[1], out nth)))
+					output("usage: tap <buttonName> [n]");
+				else if (!Tap(t[0], nth)) output("no active button " + arg);
 				break;
 			case "click": Click(arg); break;
 			case "type": Type(arg); break;
@@ -218,8 +231,14 @@ public static class GameHost
 				else
 					output("usage: key <KeyCode> <down|up>");
 				break;
-			case "tilt": Tilt(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
-			case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "tilt":
+				float x;
+				if (float.TryParse(arg, System.Globalization.CultureInfo.InvariantCulture, out x)) Tilt(x); else output("usage: tilt <x>");
+				break;
+			case "wait":
+				float seconds;
+				if (float.TryParse(arg, System.Globalization.CultureInfo.InvariantCulture, out seconds)) Wait(seconds); else output("usage: wait <seconds>");
+				break;
 			case "screen": output(Screen()); break;
 			case "pause": Pause(true); break;
 			case "resume": Pause(false); break;

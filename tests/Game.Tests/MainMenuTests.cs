@@ -28,8 +28,9 @@ public class MainMenuTests : GameTest
 		Tap("btn_cancel");
 		Assert.DoesNotContain("QUIT", Screen());
 
-		Tap("btn_play");	// the garage and the day's bonus
+		Tap("btn_play");	// the garage and the day's bonus, claimed twice before it closes: paid once
 		Assert.Contains("[GarageGUI(Clone)]", Screen());
+		Tap("btn_getIt");
 		Tap("btn_getIt");
 		GameHost.Wait(2);
 		Assert.Equal(6000, player.Cash);
@@ -41,10 +42,12 @@ public class MainMenuTests : GameTest
 		Boot();	// the next start: the saved player, no form, the Facebook offer
 		Assert.Equal(6000, player.Cash);
 		Assert.DoesNotContain("[textfield]", Screen());
+		Assert.False(GameHost.Tap("btn_play"));	// behind the offer's dark backdrop
 		Tap("btn_like_it");
 		Boot();	// and its reward
 		Assert.Contains("Thanks for liking us", Screen());
 		Tap("btn_ok");
+		Tap("btn_ok");	// again while the coins fly: paid once
 		GameHost.Wait(2);
 		Assert.Equal(7000, player.Cash);
 

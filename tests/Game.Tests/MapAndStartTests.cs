@@ -8,8 +8,10 @@ public class MapAndStartTests : GameTest
 	{
 		FirstStart();
 		player.Level = 5;	// a player who has played a while
-		player.Cash = 30000;
 		Tap("btn_play");
+		Tap("btn_getIt");	// the day's bonus: its popup covers the garage
+		GameHost.Wait(3);
+		player.Cash = 30000;
 		Tap("btn_buy_vehicle");
 		Tap("btn_play");
 		Assert.Contains("CHOOSE A MAP", Screen());

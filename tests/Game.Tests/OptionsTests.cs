@@ -31,6 +31,7 @@ public class OptionsTests : GameTest
 		Boot();
 		Assert.False(MenuMusicPlays());
 		Assert.Equal(GfxSettings.eQualityDetail.low, player.Quality);
+		Tap("btn_ok");	// the Facebook offer: later
 		Tap("btn_options");
 		string shown = Screen();
 		foreach (string b in new[] { "btn_music_off", "btn_voice_off", "btn_blood_off", "btn_control_tilt_selected", "btn_quality_low_selected" })

@@ -53,6 +53,7 @@ public class ResultsTests : GameTest
 
 		Tap("btn_continue");
 		GameHost.Wait(5);
+		Assert.Equal(r.Score.ToString(), Object.FindObjectOfType<ResultsGUI>().menumbel.text);	// the player's own score beside the rivals'
 		Assert.Equal(300 + r.CashReward, player.Cash);
 		Tap("btn_fuel");
 		Assert.Equal(1, player.GetVehicleUpgrade(Vehicle.eVehicleID.OldCar, 2));	// the fuel level the car reads

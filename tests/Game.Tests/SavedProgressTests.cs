@@ -39,6 +39,8 @@ public class SavedProgressTests : GameTest, IDisposable
 	{
 		FirstStart();
 		Tap("btn_play");
+		Tap("btn_getIt");
+		GameHost.Wait(3);
 		Tap("btn_buy_vehicle");
 		Assert.Contains("\"1\"", MiniJSON.JsonEncode(Cloud()["OV"]));
 		Tap("btn_play");
@@ -85,6 +87,8 @@ public class SavedProgressTests : GameTest, IDisposable
 	{
 		FirstStart();
 		Tap("btn_play");
+		Tap("btn_getIt");
+		GameHost.Wait(3);
 		Tap("btn_buy_vehicle");
 		int cash = player.Cash;
 		Quit();

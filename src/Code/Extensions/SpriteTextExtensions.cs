@@ -91,6 +91,7 @@ public static class SpriteTextExtensions
 
 		if (Localization.Instance != null && label.actualLanguageId != (int)Localization.Instance.CurrentLanguageId && label.needToLocalize)
 		{
+			string text = (label.guiText != null) ? label.guiText.text : label.Text;
 			if (label.guiText != null)
 			{
 				label.guiText.text = string.Empty;
@@ -103,6 +104,7 @@ public static class SpriteTextExtensions
 			label.actualLanguageId = (int)Localization.Instance.CurrentLanguageId;
 
 			SpriteTextExtensions.ChangeLanguage(label);
+			SetText(label, text);
 		}
 	}
 

@@ -33,7 +33,7 @@ public class TextSize
 	public float GetTextWidth(string s)
 	{
 		s = System.Text.RegularExpressions.Regex.Replace(s, @"#([a-fA-F0-9]{6}|[a-fA-F0-9]{3})", string.Empty);
-		s = s.Replace("<color=", string.Empty);
+		s = s.Replace("<color=>", string.Empty);
 		s = s.Replace("</color>", string.Empty);
 		s = s.Replace("[", string.Empty);
 		s = s.Replace("]", string.Empty);

@@ -24,5 +24,8 @@ public class GUIPopup : GUILayer
 		go_black_behind = new GameObject("BlackGUIBehind");
 		go_black_behind.transform.parent = transform;
 		go_black_behind.transform.localPosition = new Vector3(0, 0, 10);
+		// a dark screen behind the popup that takes the touches meant for what lies behind it
+		go_black_behind.AddComponent<MeshRenderer>().material.color = new Color(0f, 0f, 0f, 0.5f);
+		go_black_behind.AddComponent<BoxCollider>().size = new Vector3(GfxSettings.Instance().GetScreenWidth(), GfxSettings.Instance().GetScreenHeight(), 1f);
 	}
 }

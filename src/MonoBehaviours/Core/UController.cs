@@ -41,7 +41,7 @@ public class UController : MonoBehaviour
 
 	void Update()
 	{
-		bool connected = Input.GetJoystickNames().Length > 0;
+		bool connected = Array.Exists(Input.GetJoystickNames(), n => !string.IsNullOrEmpty(n));	// an unplugged controller leaves an empty name
 		if (connected != isControllerConnected)
 		{
 			isControllerConnected = connected;

@@ -1,5 +1,5 @@
 // Stand-in for EZGUI's UIScrollList and UIListItemContainer: a list of items kept under the list's object,
-// each ItemHeight high, scrolled by a position in 0..1.
+// one below the other, each ItemHeight high, scrolled by a position in 0..1.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,6 +17,7 @@ public class UIScrollList : MonoBehaviour
 	public void AddItem(UIListItemContainer item)
 	{
 		item.transform.parent = transform;
+		item.transform.localPosition = new Vector3(0f, -items.Count * ItemHeight, 0f);
 		items.Add(item);
 	}
 

@@ -95,18 +95,18 @@ public class ResultsGUI : GUIMenu {
 		string str2;
 		
 
-		temp = results.Kills % 20 * 20;
+		temp = results.Kills / 20 * 20;
 		str = temp + "-" + (temp + 20);
 		PluginManager.analytics.TrackEvent(eEvent.air_toCollectCash, new Dictionary<string, string> { { "value", str } });
 		
 		
-		temp = results.Distance % 1000 * 1000;
+		temp = results.Distance / 1000 * 1000;
 		str = temp + "-" + (temp + 1000);
 		PluginManager.analytics.TrackEvent(eEvent.air_howFar, new Dictionary<string, string> { { "value", str } });
 		
 		if (results.IsComboRecord)
 		{
-			end2 = results.Combo % 20 * 20;
+			end2 = results.Combo / 20 * 20;
 			str2 = end2 + "-" + (end2 + 20);
 			PluginManager.analytics.TrackEvent(eEvent.air_combo, new Dictionary<string, string> { { "value", str2 } });
 		}
@@ -115,6 +115,7 @@ public class ResultsGUI : GUIMenu {
 		CGame.Instance.player.RefreshUnlockedWeapons();
 		
 		_results 					= results;
+		PlayScore					= results.Score;
 		_isSkipAnimation 			= false;
 		_selectedVehicleParams		= Vehicle.vehicleParams[CGame.Instance.player.SelectedVehicleID];
 		

@@ -52,6 +52,7 @@ public class ResultsCoinParticles : MonoBehaviour
 		
 		isActive = true;
 		isEndSoundPlayed = false;
+		elapsed = 0;
 
 		return duration;
 	}
@@ -104,7 +105,7 @@ public class ResultsCoinParticles : MonoBehaviour
 					coins[i].gameObject.SetActive(false);	
 				} else
 				{
-					coins[i].position = Util.Hermite(c.T1, c.V1, c.T2, c.V1, c.t);
+					coins[i].position = Util.Hermite(c.T1, c.V1, c.T2, c.V2, c.t);
 				}
 			}
 		}

@@ -16,6 +16,7 @@ public class CoinRewardGUI : GUIPopup
 	
 	private string _text;
 	private int _rewardCoins;
+	private bool _isCollected;
 
 
 #region public
@@ -129,6 +130,9 @@ public class CoinRewardGUI : GUIPopup
 	
 	IEnumerator OnGetIt()
 	{
+		if (_isCollected) yield break;
+		_isCollected = true;
+
 		SoundManager.Instance.PlayMenuButtonSound();	
 		
 		Vector3 startPos = (lbl_coins.transform.position + Vector3.back * 5 + Vector3.right * 50 + new Vector3(0,0,-1700));

@@ -21,6 +21,7 @@ public class DailyBonusGUI : GUIPopup
 	
 	
 	private DailyBonus _dailyBonus;
+	private bool _isCollected;
 	
 	public ResultsCoinParticles	p_coinParticlesScript;
 	private ResultsCoinParticles coinParticlesScript;
@@ -159,6 +160,9 @@ public class DailyBonusGUI : GUIPopup
 	
 	IEnumerator OnGetIt()
 	{
+		if (_isCollected) yield break;
+		_isCollected = true;
+
 		SoundManager.Instance.PlayMenuButtonSound();	
 		
 		UserCashInfoGUI ucig = CGame.Instance.GetUserCashInfoGUI();

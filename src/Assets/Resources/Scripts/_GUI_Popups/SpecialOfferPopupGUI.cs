@@ -183,6 +183,17 @@ public class SpecialOfferPopupGUI : GUIPopup
                 CGame.popupLayer.ShowNotEnoughMoneyGUI();
             }
 		}
+        else if (_weaponId != Weapon.eWeaponID.None && !CGame.Instance.player.HasWeapon(_weaponId))
+        {
+            if (CGame.Instance.player.BuyWeapon(_weaponId))
+            {
+                CGame.popupLayer.CloseSpecialOfferPopupGUI();
+            }
+            else
+            {
+                CGame.popupLayer.ShowNotEnoughMoneyGUI();
+            }
+        }
 
         CGame.Instance.player.Player_Bz = true;
     }

@@ -251,7 +251,7 @@ public class MissionInfoGUI:MonoBehaviour {
 			while(elapsedTime <= animTime) {
 			
 				if(lbl_mission_1_completed.gameObject.activeSelf) {
-					lbl_mission_1_completed.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.one*1.2f, 1f-Mathf.Abs(elapsedTime-animTime/2f)/(elapsedTime/2f));
+					lbl_mission_1_completed.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.one*1.2f, 1f-Mathf.Abs(elapsedTime-animTime/2f)/(animTime/2f));
 				}
 				progress[0] = Mathf.Lerp(Missions.currentMissions[0].lastProgress, Missions.currentMissions[0].progress, elapsedTime/animTime);
 				lbl_mission_1_remaining.SetText(
@@ -284,7 +284,7 @@ public class MissionInfoGUI:MonoBehaviour {
 			while(elapsedTime <= animTime) {
 			
 				if(lbl_mission_2_completed.gameObject.activeSelf) {
-					lbl_mission_2_completed.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.one*1.2f, 1f-Mathf.Abs(elapsedTime-animTime/2f)/(elapsedTime/2f));
+					lbl_mission_2_completed.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.one*1.2f, 1f-Mathf.Abs(elapsedTime-animTime/2f)/(animTime/2f));
 				}
 				progress[1] = Mathf.Lerp(Missions.currentMissions[1].lastProgress, Missions.currentMissions[1].progress, elapsedTime/animTime);
 				lbl_mission_2_remaining.SetText(
@@ -317,7 +317,7 @@ public class MissionInfoGUI:MonoBehaviour {
 			while(elapsedTime <= animTime) {
 			
 				if(lbl_mission_3_completed.gameObject.activeSelf) {
-					lbl_mission_3_completed.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.one*1.2f, 1f-Mathf.Abs(elapsedTime-animTime/2f)/(elapsedTime/2f));
+					lbl_mission_3_completed.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.one*1.2f, 1f-Mathf.Abs(elapsedTime-animTime/2f)/(animTime/2f));
 				}
 				progress[2] = Mathf.Lerp(Missions.currentMissions[2].lastProgress, Missions.currentMissions[2].progress, elapsedTime/animTime);
 				lbl_mission_3_remaining.SetText(

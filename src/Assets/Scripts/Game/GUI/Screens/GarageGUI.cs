@@ -139,8 +139,7 @@ public class GarageGUI : GUIMenu
 		base.Start();
 		PluginManager.ads.ShowFullscreenAd(eAdNetwork.Chartboost, "vehicle_select");
 			string NewGiftTimeStr = PlayerPrefs.GetString("NewGiftTimeStr", "201411");
-            long beginTime = (NewGiftTimeStr == "201411" ?
-                 long.Parse(NewGiftTimeStr) : (System.DateTime.Now.Ticks));
+            long beginTime = long.Parse(NewGiftTimeStr);
             DateTime dateTime = new DateTime(beginTime);
              int dayDiff=	DailyBonus.GetDayDiff(dateTime, DateTime.Now);
             if (dayDiff > 0) {
@@ -596,7 +595,7 @@ public class GarageGUI : GUIMenu
 			lbl_stat_zombies_killed_value.SetText(temp_col + "" +
 				Util.FormatCash(CGame.Instance.player.ZombiesKilled));
 			lbl_stat_vehicles_owned_value.SetText(temp_col + "" +
-				CGame.Instance.player.ownedVehicles.Count + "/5");
+				CGame.Instance.player.ownedVehicles.Count + "/" + Vehicle.vehicleParams.Count);
 		}
 		
 		public void InitVehicleInfos()
