@@ -113,6 +113,13 @@ public class RunTests : GameTest
 		float expected = score + (Run.vehicle.transform.position.z - z) * 5 * 1.1f + 346.5f;
 		Assert.InRange(Run.GetScore(), expected - 10, expected + 10);	// give or take a frame's metres
 		Assert.False(hud.go_combo_comp.activeSelf);
+
+		Run.AddScore(100, GameMode.eScoreReason.zombie_killed);	// a lone kill's score is banked too
+		score = Run.GetScore();
+		z = Run.vehicle.transform.position.z;
+		GameHost.Wait(GameMode.COMBO_DEADTIME + 1.5f);
+		expected = score + (Run.vehicle.transform.position.z - z) * 5 * 1.1f + 110;
+		Assert.InRange(Run.GetScore(), expected - 10, expected + 10);
 	}
 
 	[Fact]
@@ -124,13 +131,41 @@ public class RunTests : GameTest
 		player.selectedPerkItemIds.Add(PerkItem.eID.keep_combo);	// as the start-game screen's perk list would
 		Tap("btn_start");
 		GameHost.Wait(5);
+		RoadObjectGenerator.instance.DeInit();	// an empty road ahead: only these kills count
+		HUD hud = CGame.menuLayer.hud;
 		for (int i = 0; i < 11; i++)
 			Run.AddScore(100, GameMode.eScoreReason.zombie_killed);
-		Assert.Equal("X11", CGame.menuLayer.hud.lbl_combo_val.Text);
+		Assert.Equal("X11", hud.lbl_combo_val.Text);
+		float combos = float.Parse(hud.lbl_plusscore.Text.TrimStart('+')), score = Run.GetScore(), z = Run.vehicle.transform.position.z;
 
 		Run.LoseCombo(false);	// what a roadblock, an explosion or a missing road does
-		Assert.Equal("X2", CGame.menuLayer.hud.lbl_combo_val.Text);
+		Assert.Equal("X2", hud.lbl_combo_val.Text);
 		Run.AddScore(100, GameMode.eScoreReason.zombie_killed);
-		Assert.Equal("X4", CGame.menuLayer.hud.lbl_combo_val.Text);
+		Assert.Equal("X4", hud.lbl_combo_val.Text);
+		combos += float.Parse(hud.lbl_plusscore.Text.TrimStart('+'));
+		Run.LoseCombo(false);	// a second crash within the second: both combos' scores are banked
+		GameHost.Wait(1.5f);
+		float expected = score + (Run.vehicle.transform.position.z - z) * 5 * 1.1f + combos;
+		Assert.InRange(Run.GetScore(), expected - 10, expected + 10);
+
+		for (int i = 0; i < 6; i++)
+			Run.AddScore(100, GameMode.eScoreReason.zombie_killed);
+		combos = float.Parse(hud.lbl_plusscore.Text.TrimStart('+'));
+		score = Run.GetScore();
+		z = Run.vehicle.transform.position.z;
+		GameHost.Wait(GameMode.COMBO_DEADTIME + 1.5f);	// it runs out: a fifth of it kept, its score banked
+		Assert.True(hud.go_combo_comp.activeSelf);
+		expected = score + (Run.vehicle.transform.position.z - z) * 5 * 1.1f + combos;
+		Assert.InRange(Run.GetScore(), expected - 10, expected + 10);
+	}
+
+	[Fact]
+	public void AnExplosionPushesTheNearerRoadObjectHarder()
+	{
+		StartOnTheCityMap();
+		Vector3 car = Run.vehicle.transform.position;
+		RoadObject near = Place(RoadObject.eType.roadblock_explodingcar, car.x, car.z + 200), far = Place(RoadObject.eType.roadblock_explodingcar, car.x, car.z + 230);
+		Run.OnExplosion(new Vector3(car.x, 0, car.z + 195), 50, 15, false);	// as a shot barrel does
+		Assert.True(near.rigidbody.velocity.magnitude > far.rigidbody.velocity.magnitude);
 	}
 }

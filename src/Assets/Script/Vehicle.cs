@@ -946,7 +946,7 @@ public class Vehicle : MonoBehaviour {
 							IsDead = false;
 							Gamelogic.GameMode().RestartGameAfterOutOfFuel();
 						}
-						_fuel = (int) Mathf.Min( _fuel + 10, vParams.fuel[UpgrLevel_Fuel]);
+						_fuel = Mathf.Min( _fuel + 10, vParams.fuel[UpgrLevel_Fuel]);
 						CGame.menuLayer.AddIngameMessage(new IngameMessage( Localization.Localize("INGAMEMESSAGE_fuel_pack"), new Color( 0, 1.0f, 0 ) ) );
 						AudioSource sparkSound = SoundManager.Instance.Play2DSound(SoundManager.eSounds.Ingame_Electric_Spark, transform);
 						if(sparkSound != null) {

@@ -161,7 +161,7 @@ public class RoadObject : MonoBehaviour {
 	
 	void OnDrawGizmos() {
 		Gizmos.color = new Color(0, 0.5f, 0, 0.02f);
-		Gizmos.DrawSphere(tr.position, space_radius);
+		Gizmos.DrawSphere(transform.position, space_radius);
 	}
 	
 	[System.NonSerialized]

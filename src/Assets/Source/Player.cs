@@ -293,49 +293,49 @@ public class Player
 	public bool IngameTutorialStart {
 		get { return (ingameTutorialValue & (int)eTutorialFlags.start) == 1; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 1 : ingameTutorialValue -= 1;
+			ingameTutorialValue = value ? ingameTutorialValue |= 1 : ingameTutorialValue &= ~1;
 			SaveData();
 		}
 	}
 	public bool IngameTutorialCrash {
 		get { return (ingameTutorialValue & (int)eTutorialFlags.crash) ==2; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 2 : ingameTutorialValue -= 2;
+			ingameTutorialValue = value ? ingameTutorialValue |= 2 : ingameTutorialValue &= ~2;
 			SaveData();
 		}
 	}
 	public bool IngameTutorialCombo {
 		get { return (ingameTutorialValue & (int)eTutorialFlags.combo) == 4; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 4 : ingameTutorialValue -= 4;
+			ingameTutorialValue = value ? ingameTutorialValue |= 4 : ingameTutorialValue &= ~4;
 			SaveData();
 		}
 	}
 	public bool IngameTutorialJumper {
 		get { return (ingameTutorialValue & (int)eTutorialFlags.jumper) == 8; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 8 : ingameTutorialValue -= 8;
+			ingameTutorialValue = value ? ingameTutorialValue |= 8 : ingameTutorialValue &= ~8;
 			SaveData();
 		}
 	}
 	public bool IngameTutorialLoseKey {
 		get { return (ingameTutorialValue & (int)eTutorialFlags.losekey) == 16; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 16 : ingameTutorialValue -= 16;
+			ingameTutorialValue = value ? ingameTutorialValue |= 16 : ingameTutorialValue &= ~16;
 			SaveData();
 		}
 	}
 	public bool IngameTutorialSteering {
 		get { return (ingameTutorialValue & (int)eTutorialFlags.steering) == 32; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 32 : ingameTutorialValue -= 32;
+			ingameTutorialValue = value ? ingameTutorialValue |= 32 : ingameTutorialValue &= ~32;
 			SaveData();
 		}
 	}
 	public bool IngameTutorialBeastMode {
 		get { return (ingameTutorialValue & (int)eTutorialFlags.beastmode) == 64; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 64 : ingameTutorialValue -= 64;
+			ingameTutorialValue = value ? ingameTutorialValue |= 64 : ingameTutorialValue &= ~64;
 			SaveData();
 		}
 	}
@@ -1147,7 +1147,7 @@ public class Player
 				
 				if(hashTable["ITV"] != null) // Ingame tutorial progress
 				{
-					ingameTutorialValue = Mathf.Max(ingameTutorialValue, int.Parse(hashTable["ITV"].ToString()));
+					ingameTutorialValue = ingameTutorialValue | int.Parse(hashTable["ITV"].ToString());
 				}
 				
 				if(hashTable["NTK"] != null) // Need Triple key notification info

@@ -183,11 +183,11 @@ public class RoadObjectGenerator : MonoBehaviour
 
 		if (Application.loadedLevel == (int)Game.eLevel.CITY)
 		{
-			difficulty_distances = difficulty_distances_desert;
+			difficulty_distances = difficulty_distances_city;
 		}
 		else if (Application.loadedLevel == (int)Game.eLevel.DESERT)
 		{
-			difficulty_distances = difficulty_distances_city;
+			difficulty_distances = difficulty_distances_desert;
 		}
 		else if (Application.loadedLevel == (int)Game.eLevel.WINTER)
 		{
@@ -741,7 +741,7 @@ public class RoadObjectGenerator : MonoBehaviour
 				
 				if (sqrMagnitude < rSqr)
 				{
-					force = sqrMagnitude/rSqr*intensity;
+					force = (1 - sqrMagnitude/rSqr)*intensity;
 
 					ro.OnExploded(force, pos);
 					

@@ -38,7 +38,7 @@ public class RoadObject_Meteor
 
 			pFrom = pTo + new Vector3(UnityEngine.Random.Range(-20f, 20f), UnityEngine.Random.Range(30f, 70f), 250);
 
-			vel = (pFrom - pTo).normalized * 100;
+			vel = (pTo - pFrom).normalized * 100;
 
 			roadObject.transform.position = pFrom;
 

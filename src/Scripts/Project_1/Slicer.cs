@@ -29,11 +29,13 @@ public class Slicer : MonoBehaviour
 		{
 			if (go == null)
 			{
+				gibPos.Add(Vector3.zero);	// keeps each pose at its gib's index
+				gibRot.Add(Quaternion.identity);
 				continue;
 			}
 			
-			gibPos.Add(go.transform.position);
-			gibRot.Add(go.transform.rotation);
+			gibPos.Add(go.transform.localPosition);
+			gibRot.Add(go.transform.localRotation);
 		}
 	}
 
@@ -41,8 +43,10 @@ public class Slicer : MonoBehaviour
 	{
 		for (int i = 0; i < gibs.Count; i++) 
 		{
-			gibs[i].transform.position = gibPos[i];
-			gibs[i].transform.rotation = gibRot[i];
+			if (gibs[i] == null)
+				continue;
+			gibs[i].transform.localPosition = gibPos[i];
+			gibs[i].transform.localRotation = gibRot[i];
 		}
 	}
 

@@ -21,8 +21,8 @@ public class RoadControll : MonoBehaviour {
 	void Awake()
 	{
 		Instance = this;
-		Direction = new Vector4(-4, 0, 0, 0);
 		propId = Shader.PropertyToID("_QOffset");
+		Direction = new Vector4(-4, 0, 0, 0);
 	}
 
 	void SetDirection(Vector4 dir)

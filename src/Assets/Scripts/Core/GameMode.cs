@@ -488,6 +488,10 @@ public class GameMode
         {
             lastZombieKilledTime = 0;
         }
+        else
+        {
+            lastZombieKilledTime = Time.time;	// the kept combo runs on from now
+        }
 
         float toAdd = current_combo_score;
         if (instant)
@@ -497,7 +501,7 @@ public class GameMode
         else
         {
             scoreToAddWithDelayTime = Time.time + 1.0f;
-            scoreToAddWithDelay = toAdd;
+            scoreToAddWithDelay += toAdd;
         }
         current_combo_score = 0;
     }
@@ -572,7 +576,7 @@ public class GameMode
 
     void UpdateCombo()
     {
-        if (zombieKillCombo > 0 && Time.time > lastZombieKilledTime + COMBO_DEADTIME)
+        if ((zombieKillCombo > 0 || current_combo_score > 0) && Time.time > lastZombieKilledTime + COMBO_DEADTIME)
         {
             LoseCombo(false);
         }

@@ -19,7 +19,7 @@ public class MenuZombie : MonoBehaviour
         string anim = "attack" + Random.Range(1, 3);
         animation[anim].speed = Random.Range(0.4f, 1.0f);
         animation.CrossFade(anim);
-        yield return new WaitForSeconds(animation.clip.length); //time till animation completes
+        yield return new WaitForSeconds(animation[anim].length / animation[anim].speed); //time till animation completes
         yield return new WaitForSeconds(Random.Range(0.5f, 1.3f)); //freetime in between
         StartCoroutine(PlayAnim());
     }

@@ -425,7 +425,7 @@ public class Missions
                 // Die between 20000-21000 m on the Desert map
                 currentMissions[curr++] = new MissionDieBetween(eMissionType.DieBetweenXTimes, 1, 20f, 21f, Vehicle.eVehicleID.ANY, Map.eMapId.desert, 12000);
                 // Blow up 30 barrels inside one run
-                currentMissions[curr++] = new MissionSingleAdditive(eMissionType.BlowUpBarrel, 30, true, Vehicle.eVehicleID.ANY, Map.eMapId.desert, 1200);
+                currentMissions[curr++] = new MissionSingleAdditive(eMissionType.BlowUpBarrel, 30, true, Vehicle.eVehicleID.ANY, Map.eMapId.desert, 12000);
                 // Hit 30 Jumpers in beast mode on the City-map
                 currentMissions[curr++] = new MissionHitRoadObject(eMissionType.HitObjectInBeastMode, 30, false, RoadObject.eType.zombie_jumper, RoadObject.eType.zombie_jumper, Vehicle.eVehicleID.ANY, Map.eMapId.city, 12000);
                 break;
@@ -481,6 +481,8 @@ public class Missions
     // To be called when a death happens to show current progress at game over screen for single run missions
     public static void SetLastProgress()
     {
+        if (currentMissions == null) return;
+
         foreach (Mission mission in currentMissions)
         {
             mission.SetLastProgress();
@@ -496,8 +498,9 @@ public class Missions
             {
                 if (mission != null && !mission.IsCompleted())
                 {
-                    mission.goal = ServerData.MissionParams[index++];
+                    mission.goal = ServerData.MissionParams[index];
                 }
+                index++;
             }
         }
     }
@@ -545,6 +548,8 @@ public class Missions
 
     public static Boolean IsAllCompleted()
     {
+        if (currentMissions == null) return false;
+
         foreach (Mission mission in currentMissions)
         {
             if (mission == null || !mission.IsCompleted())
@@ -1227,8 +1232,8 @@ public class Missions
             currentVehicle = vehicle;
             currentMap = map;
 
-            progress = goal;
-            OnEvent(goal);
+            progress = goal - 1;
+            OnEvent((int)minType);
 
             currentVehicle = oldVehicle;
             currentMap = oldMap;
@@ -1284,8 +1289,8 @@ public class Missions
             currentVehicle = vehicle;
             currentMap = map;
 
-            progress = goal;
-            OnEvent(1);
+            progress = goal - 1;
+            OnEvent((int)minType);
 
             currentVehicle = oldVehicle;
             currentMap = oldMap;
