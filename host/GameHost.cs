@@ -71,13 +71,18 @@ public static class GameHost
 		return true;
 	}
 
-	// As EZGUI's touch, which the nearest collider takes: a popup's backdrop, over the whole screen, covers the buttons behind it.
+	// As EZGUI's touch, which the nearest collider under the finger takes: a popup's collider that lies over a button's place
+	// and nearer covers it (the backdrop, over the whole screen, covers everything behind it).
 	static bool Covered(Transform b)
 	{
+		Vector3 at = b.position;
 		foreach (GUIPopup p in Object.FindObjectsOfType<GUIPopup>())
 			foreach (Collider c in p.GetComponentsInChildren<Collider>())
-				if (c.transform.parent == p.transform && c.bounds.center.z < b.position.z)
+			{
+				Bounds r = c.bounds;
+				if (c.transform.parent == p.transform && r.center.z < at.z && r.min.x <= at.x && at.x <= r.max.x && r.min.y <= at.y && at.y <= r.max.y)
 					return true;
+			}
 		return false;
 	}
 

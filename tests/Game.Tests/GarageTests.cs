@@ -57,6 +57,22 @@ public class GarageTests : GameTest
 		Assert.NotNull(Object.FindObjectOfType<MapGUI>());
 	}
 
+	// The reminder's own car model lies in front of the popup, not over its buttons: its Buy is reached.
+	[Fact]
+	public void TheCarRemindersBuyIsNotCoveredByItsCarModel()
+	{
+		FirstStart();
+		Tap("btn_play");
+		Tap("btn_getIt");
+		UnityHost.RunSeconds(3);
+		player.Cash = 25000;
+		CGame.popupLayer.ShowRemindPopupGUI(Vehicle.eVehicleID.Jeep, Weapon.eWeaponID.None);
+		UnityHost.RunFrames(5);
+		Tap("btn_buy");						// the jeep before its level: twice 10,000
+		Assert.True(player.HasVehicle(Vehicle.eVehicleID.Jeep));
+		Assert.Equal(5000, player.Cash);
+	}
+
 	[Fact]
 	public void TheControllersBuyNowUpgradesTheEnergyOnlyWhenPaidAndTheUpgradeLasts()
 	{
