@@ -89,26 +89,26 @@ public class ResultsGUI : GUIMenu {
 
 	
 	public void Init(Results results) {
-		int temp;
-		string str;
-		int end2;
-		string str2;
+		int rangeStart;
+		string range;
+		int comboRangeStart;
+		string comboRange;
 		
 
-		temp = results.Kills / 20 * 20;
-		str = temp + "-" + (temp + 20);
-		PluginManager.analytics.TrackEvent(eEvent.air_toCollectCash, new Dictionary<string, string> { { "value", str } });
+		rangeStart = results.Kills / 20 * 20;
+		range = rangeStart + "-" + (rangeStart + 20);
+		PluginManager.analytics.TrackEvent(eEvent.air_toCollectCash, new Dictionary<string, string> { { "value", range } });
 		
 		
-		temp = results.Distance / 1000 * 1000;
-		str = temp + "-" + (temp + 1000);
-		PluginManager.analytics.TrackEvent(eEvent.air_howFar, new Dictionary<string, string> { { "value", str } });
+		rangeStart = results.Distance / 1000 * 1000;
+		range = rangeStart + "-" + (rangeStart + 1000);
+		PluginManager.analytics.TrackEvent(eEvent.air_howFar, new Dictionary<string, string> { { "value", range } });
 		
 		if (results.IsComboRecord)
 		{
-			end2 = results.Combo / 20 * 20;
-			str2 = end2 + "-" + (end2 + 20);
-			PluginManager.analytics.TrackEvent(eEvent.air_combo, new Dictionary<string, string> { { "value", str2 } });
+			comboRangeStart = results.Combo / 20 * 20;
+			comboRange = comboRangeStart + "-" + (comboRangeStart + 20);
+			PluginManager.analytics.TrackEvent(eEvent.air_combo, new Dictionary<string, string> { { "value", comboRange } });
 		}
 		
 		PluginManager.ads.ShowFullscreenAd("results_screen");
