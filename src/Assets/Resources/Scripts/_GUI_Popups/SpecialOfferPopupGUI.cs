@@ -104,12 +104,12 @@ public class SpecialOfferPopupGUI : GUIPopup
             if (_buyType == Player.eBuyType.special_offer_unlock_and_buy)
             {
                 lbl_value.SetText(Smile.FONT_COLOR_RESULTS_YELLOW + Util.FormatCash((int)(Vehicle.vehicleParams[_vehicleId].price * 2 * Player.SPECIAL_OFFER_VALUE)));
-                lbl_original_value.SetText(Smile.FONT_COLOR_RESULTS_YELLOW + Util.FormatCash((int)(Vehicle.vehicleParams[_vehicleId].price * 2)));
+                lbl_original_value.SetText(Smile.FONT_COLOR_RESULTS_YELLOW + Util.FormatCash(Vehicle.vehicleParams[_vehicleId].price * 2));
             }
             else if (_buyType == Player.eBuyType.special_offer_buy)
             {
                 lbl_value.SetText(Smile.FONT_COLOR_RESULTS_YELLOW + Util.FormatCash((int)(Vehicle.vehicleParams[_vehicleId].price * Player.SPECIAL_OFFER_VALUE)));
-                lbl_original_value.SetText(Smile.FONT_COLOR_RESULTS_YELLOW + Util.FormatCash((int)(Vehicle.vehicleParams[_vehicleId].price)));
+                lbl_original_value.SetText(Smile.FONT_COLOR_RESULTS_YELLOW + Util.FormatCash(Vehicle.vehicleParams[_vehicleId].price));
             }
         }
         else if (weapon != null)
