@@ -63,9 +63,8 @@ public class StartGameModeGUI : GUIMenu
 	
 	IEnumerator PlayShowAnim()
 	{
-		var tutorial = Tutorial.eID.startgamemode;
 		var listOfGameObjectsToKeepActive = new List<GameObject>{ btn_start.gameObject };
-		TutorialSystem.Show(tutorial, this, listOfGameObjectsToKeepActive);
+		TutorialSystem.Show(Tutorial.eID.startgamemode, this, listOfGameObjectsToKeepActive);
 		
 		InitOkButtons();
         InitBackButton(()=>{CGame.Instance.StartCoroutine(OnGarage());});
