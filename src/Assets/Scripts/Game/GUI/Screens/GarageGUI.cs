@@ -548,21 +548,21 @@ public class GarageGUI : GUIMenu
 			btn_armor.OnPressInput = OnArmor;
 			btn_fuel.OnPressInput = OnFuel;
 			
-			var _okButtons = new List<UIButton>();
+			var okButtons = new List<UIButton>();
 			
-			_okButtons.Add(btn_play);
-			_okButtons.Add(btn_buy_vehicle);
-			_okButtons.Add((userCashInfoGUI != null) ? userCashInfoGUI.btn_iap : null);
-			_okButtons.Add(btn_fuel);
-			_okButtons.Add(btn_armor);
-			_okButtons.Add((energiePanelGUI != null) ? energiePanelGUI.btn_upgrade : null);
-			_okButtons.Add(btn_left);
-			_okButtons.Add(btn_early_unlock_vehicle);
-			_okButtons.Add(btn_right);
-			_okButtons.Add(btn_back);
-			_okButtons.Add(btn_weapon_select);
+			okButtons.Add(btn_play);
+			okButtons.Add(btn_buy_vehicle);
+			okButtons.Add((userCashInfoGUI != null) ? userCashInfoGUI.btn_iap : null);
+			okButtons.Add(btn_fuel);
+			okButtons.Add(btn_armor);
+			okButtons.Add((energiePanelGUI != null) ? energiePanelGUI.btn_upgrade : null);
+			okButtons.Add(btn_left);
+			okButtons.Add(btn_early_unlock_vehicle);
+			okButtons.Add(btn_right);
+			okButtons.Add(btn_back);
+			okButtons.Add(btn_weapon_select);
 			
-			InitOkButtons(_okButtons, (_selectedOkButton >= 0) ? _selectedOkButton : 0 );
+			InitOkButtons(okButtons, (_selectedOkButton >= 0) ? _selectedOkButton : 0 );
 		}
 		
 		private void InitKosz()
