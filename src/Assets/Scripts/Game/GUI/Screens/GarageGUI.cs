@@ -580,21 +580,21 @@ public class GarageGUI : GUIMenu
 		{
 			Debug.Log("InitUserStats");
 			// Captions.
-			string temp_col = "[#777777]";
-			lbl_stat_highscore.SetText(temp_col + "Hiscore:");
-			lbl_stat_total_distance.SetText(temp_col + "Total distance:");
-			lbl_stat_zombies_killed.SetText(temp_col + "Zombies killed:");
-			lbl_stat_vehicles_owned.SetText(temp_col + "Vehicles owned:");
+			string text_col = "[#777777]";
+			lbl_stat_highscore.SetText(text_col + "Hiscore:");
+			lbl_stat_total_distance.SetText(text_col + "Total distance:");
+			lbl_stat_zombies_killed.SetText(text_col + "Zombies killed:");
+			lbl_stat_vehicles_owned.SetText(text_col + "Vehicles owned:");
 			
 			// Values.
-			temp_col = Smile.FONT_COLOR_WHITE;
-			lbl_stat_highscore_value.SetText(temp_col + "" +
+			text_col = Smile.FONT_COLOR_WHITE;
+			lbl_stat_highscore_value.SetText(text_col + "" +
 				Util.FormatCash(CGame.Instance.player.HiScore));
-			lbl_stat_total_distance_value.SetText(temp_col + "" +
+			lbl_stat_total_distance_value.SetText(text_col + "" +
 				Util.FormatCash(CGame.Instance.player.DrivenDistance));
-			lbl_stat_zombies_killed_value.SetText(temp_col + "" +
+			lbl_stat_zombies_killed_value.SetText(text_col + "" +
 				Util.FormatCash(CGame.Instance.player.ZombiesKilled));
-			lbl_stat_vehicles_owned_value.SetText(temp_col + "" +
+			lbl_stat_vehicles_owned_value.SetText(text_col + "" +
 				CGame.Instance.player.ownedVehicles.Count + "/" + Vehicle.vehicleParams.Count);
 		}
 		
