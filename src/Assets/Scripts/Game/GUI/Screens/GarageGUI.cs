@@ -655,9 +655,8 @@ public class GarageGUI : GUIMenu
 				lbl_carstat_fuel_value.SetText(val_col + fuel_val);
 			}
 
-			float temp_val = _selectedVehicleParams.maxSpeed;
 			lbl_carstat_speed.SetText(Localization.Localize("GARAGE_carinfo_speed") + ":");
-			lbl_carstat_speed_value.SetText(val_col + "" + temp_val);
+			lbl_carstat_speed_value.SetText(val_col + "" + _selectedVehicleParams.maxSpeed);
 
 			// Refresh components.
 			btn_play.gameObject.SetActive(hasVehicle && reachedVehilceLevel);
