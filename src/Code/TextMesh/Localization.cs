@@ -200,9 +200,7 @@ public class Localization : MonoBehaviour
 			}
 		}
 
-		string outStr = string.Empty;
-
-		return outStr + string.Empty + Instance.currentLanguage.GetWord(key);
+		return string.Empty + Instance.currentLanguage.GetWord(key);
 	}
 	
 	public static void ResetFont()
