@@ -296,9 +296,9 @@ public static class SpriteTextExtensions
 		
 			
 		string[] words = text.Split(new[] {' ', '\n'});
-		string temp = string.Empty;
+		string wrapped = string.Empty;
 		int wordsInaRow = 0;
-		List<int> arr = SpriteTextExtensions.GetEnterIndex(text);
+		List<int> enterIndexes = SpriteTextExtensions.GetEnterIndex(text);
 
 		for (int i = 0; i < words.Length; i++)
 		{
@@ -310,18 +310,18 @@ public static class SpriteTextExtensions
 				if(i == 0)
 				{
 					wordsInaRow = 1;
-					temp = word;
+					wrapped = word;
 					
-					label.guiText.text = temp;
+					label.guiText.text = wrapped;
 				}
 				
 		
-				if (arr != null && arr.Contains(i))
+				if (enterIndexes != null && enterIndexes.Contains(i))
 				{
 					if (needLog)
 						Debug.Log("--------llll = " + label.guiText.text);
 
-					temp += "\n";
+					wrapped += "\n";
 					wordsInaRow = 0;
 
 					label.guiText.text += "\n"; 
@@ -331,9 +331,9 @@ public static class SpriteTextExtensions
 				if(i > 0)
 				{
 					wordsInaRow++;
-					temp = temp + " " + word;
+					wrapped = wrapped + " " + word;
 					
-					label.guiText.text = temp;
+					label.guiText.text = wrapped;
 				}
 
 				
@@ -357,24 +357,24 @@ public static class SpriteTextExtensions
 					if (wordsInaRow == 1)
 						lineLength = SpriteTextExtensions.TextSize;
 
-					temp = temp.Substring(0, temp.Length - word.Length).Trim();
+					wrapped = wrapped.Substring(0, wrapped.Length - word.Length).Trim();
 
 					
 
-					if (temp == string.Empty)
+					if (wrapped == string.Empty)
 					{
-						temp = word;
+						wrapped = word;
 						wordsInaRow = 1;
 					}
 					else
 					{
 						wordsInaRow--;
-						temp = temp + "\n" + word;
+						wrapped = wrapped + "\n" + word;
 					}
 
 					label.numberOfLines++;
 					
-					label.guiText.text = temp;
+					label.guiText.text = wrapped;
 
 					wordsInaRow = 1;
 				}
@@ -387,7 +387,7 @@ public static class SpriteTextExtensions
 
 	 public static List<int> GetEnterIndex(string text)
 	 {
-		 List<int> arr = new List<int>();
+		 List<int> enterIndexes = new List<int>();
 		 int index = 0;
 		 if (text != string.Empty)
 		 {
@@ -400,12 +400,12 @@ public static class SpriteTextExtensions
 					 index += cells[i].Split(' ').Length;
 					 if(needLog)
 					 	UnityEngine.Debug.Log("---------------rr =  " + text + " - " + index);
-					 arr.Add(index);
+					 enterIndexes.Add(index);
 				 }
 			 }
 		 }
 
-		 return arr;
+		 return enterIndexes;
 	 }
 
 	public static TextAnchor ConvertAnchor(SpriteText.Anchor_Pos anc)
