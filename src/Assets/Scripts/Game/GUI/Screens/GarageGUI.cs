@@ -630,7 +630,7 @@ public class GarageGUI : GUIMenu
 			lbl_cardescription.SetText(_selectedVehicleParams.Description);
 			
 			// Life.
-			int life_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 1);
+			int life_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Armor);
 			 
 			float life_val = _selectedVehicleParams.life[life_lvl];
 			lbl_carstat_armor.SetText(Localization.Localize("GARAGE_carinfo_armor") + ":");
@@ -643,7 +643,7 @@ public class GarageGUI : GUIMenu
 			}
 			
 			// Fuel.
-			int fuel_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 2);
+			int fuel_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Engine);
 			 
 			float fuel_val = _selectedVehicleParams.fuel[fuel_lvl];
 			lbl_carstat_fuel.SetText(Localization.Localize("GARAGE_carinfo_fuel") + ":");
@@ -685,11 +685,11 @@ public class GarageGUI : GUIMenu
 			lbl_lock_level.gameObject.SetActive(!reachedVehilceLevel);
 			
 			// Progresses
-			int the_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 1);
+			int the_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Armor);
 			 
 			pb_upgrade_armor_lvl.Value = (float)the_lvl / (float)Vehicle.MAX_VEHICLE_UPGRADE;
 			
-			the_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 2);
+			the_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Engine);
 			 
 			pb_upgrade_fuel_lvl.Value = (float)the_lvl / (float)Vehicle.MAX_VEHICLE_UPGRADE;
 
@@ -756,8 +756,8 @@ public class GarageGUI : GUIMenu
 		private void InitUpgradePriceComponents()
 		{
 			Debug.Log("InitUpgradePriceComponents");
-			int upgrade_armor_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 1);
-			int upgrade_fuel_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 2);
+			int upgrade_armor_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Armor);
+			int upgrade_fuel_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Engine);
 			
 			if (upgrade_armor_lvl >= Vehicle.MAX_VEHICLE_UPGRADE) {
 				ps_upgrade_armor_price.gameObject.SetActive(false);
@@ -984,9 +984,9 @@ public class GarageGUI : GUIMenu
 			Debug.Log("OnArmor");
 			if (!CGame.Instance.player.HasVehicle(_selectedVehicleParams.ID)) {
 				CGame.popupLayer.ShowInfoPopupGUI(Localization.Localize("POPUP_upgrade_own"));
-			} else if (CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 1)
+			} else if (CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Armor)
 				< Vehicle.MAX_VEHICLE_UPGRADE) {
-				if (CGame.Instance.player.UpgradeVehicle(_selectedVehicleParams.ID, 1)) {
+				if (CGame.Instance.player.UpgradeVehicle(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Armor)) {
 					SoundManager.Instance.Play2DSound(SoundManager.eSounds.Menu_Upgrade, SoundManager.Instance.transform);
 					
 					Refresh(false);
@@ -1023,9 +1023,9 @@ public class GarageGUI : GUIMenu
 			Debug.Log("OnFuel");
 			if (!CGame.Instance.player.HasVehicle(_selectedVehicleParams.ID)) {
 				CGame.popupLayer.ShowInfoPopupGUI(Localization.Localize("POPUP_upgrade_own"));
-			} else if (CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 2)
+			} else if (CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Engine)
 				< Vehicle.MAX_VEHICLE_UPGRADE) {
-				if (CGame.Instance.player.UpgradeVehicle(_selectedVehicleParams.ID, 2)) {
+				if (CGame.Instance.player.UpgradeVehicle(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Engine)) {
 					SoundManager.Instance.Play2DSound(SoundManager.eSounds.Menu_Upgrade, SoundManager.Instance.transform);
 					
 					Refresh(false);
