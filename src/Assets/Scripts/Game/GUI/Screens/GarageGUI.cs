@@ -548,21 +548,21 @@ public class GarageGUI : GUIMenu
 			btn_armor.OnPressInput = OnArmor;
 			btn_fuel.OnPressInput = OnFuel;
 			
-			var _okButtons = new List<UIButton>();
+			var okButtons = new List<UIButton>();
 			
-			_okButtons.Add(btn_play);
-			_okButtons.Add(btn_buy_vehicle);
-			_okButtons.Add((userCashInfoGUI != null) ? userCashInfoGUI.btn_iap : null);
-			_okButtons.Add(btn_fuel);
-			_okButtons.Add(btn_armor);
-			_okButtons.Add((energiePanelGUI != null) ? energiePanelGUI.btn_upgrade : null);
-			_okButtons.Add(btn_left);
-			_okButtons.Add(btn_early_unlock_vehicle);
-			_okButtons.Add(btn_right);
-			_okButtons.Add(btn_back);
-			_okButtons.Add(btn_weapon_select);
+			okButtons.Add(btn_play);
+			okButtons.Add(btn_buy_vehicle);
+			okButtons.Add((userCashInfoGUI != null) ? userCashInfoGUI.btn_iap : null);
+			okButtons.Add(btn_fuel);
+			okButtons.Add(btn_armor);
+			okButtons.Add((energiePanelGUI != null) ? energiePanelGUI.btn_upgrade : null);
+			okButtons.Add(btn_left);
+			okButtons.Add(btn_early_unlock_vehicle);
+			okButtons.Add(btn_right);
+			okButtons.Add(btn_back);
+			okButtons.Add(btn_weapon_select);
 			
-			InitOkButtons(_okButtons, (_selectedOkButton >= 0) ? _selectedOkButton : 0 );
+			InitOkButtons(okButtons, (_selectedOkButton >= 0) ? _selectedOkButton : 0 );
 		}
 		
 		private void InitKosz()
@@ -580,21 +580,21 @@ public class GarageGUI : GUIMenu
 		{
 			Debug.Log("InitUserStats");
 			// Captions.
-			string temp_col = "[#777777]";
-			lbl_stat_highscore.SetText(temp_col + "Hiscore:");
-			lbl_stat_total_distance.SetText(temp_col + "Total distance:");
-			lbl_stat_zombies_killed.SetText(temp_col + "Zombies killed:");
-			lbl_stat_vehicles_owned.SetText(temp_col + "Vehicles owned:");
+			string text_col = "[#777777]";
+			lbl_stat_highscore.SetText(text_col + "Hiscore:");
+			lbl_stat_total_distance.SetText(text_col + "Total distance:");
+			lbl_stat_zombies_killed.SetText(text_col + "Zombies killed:");
+			lbl_stat_vehicles_owned.SetText(text_col + "Vehicles owned:");
 			
 			// Values.
-			temp_col = Smile.FONT_COLOR_WHITE;
-			lbl_stat_highscore_value.SetText(temp_col + "" +
+			text_col = Smile.FONT_COLOR_WHITE;
+			lbl_stat_highscore_value.SetText(text_col + "" +
 				Util.FormatCash(CGame.Instance.player.HiScore));
-			lbl_stat_total_distance_value.SetText(temp_col + "" +
+			lbl_stat_total_distance_value.SetText(text_col + "" +
 				Util.FormatCash(CGame.Instance.player.DrivenDistance));
-			lbl_stat_zombies_killed_value.SetText(temp_col + "" +
+			lbl_stat_zombies_killed_value.SetText(text_col + "" +
 				Util.FormatCash(CGame.Instance.player.ZombiesKilled));
-			lbl_stat_vehicles_owned_value.SetText(temp_col + "" +
+			lbl_stat_vehicles_owned_value.SetText(text_col + "" +
 				CGame.Instance.player.ownedVehicles.Count + "/" + Vehicle.vehicleParams.Count);
 		}
 		
@@ -630,7 +630,7 @@ public class GarageGUI : GUIMenu
 			lbl_cardescription.SetText(_selectedVehicleParams.Description);
 			
 			// Life.
-			int life_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 1);
+			int life_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Armor);
 			 
 			float life_val = _selectedVehicleParams.life[life_lvl];
 			lbl_carstat_armor.SetText(Localization.Localize("GARAGE_carinfo_armor") + ":");
@@ -643,7 +643,7 @@ public class GarageGUI : GUIMenu
 			}
 			
 			// Fuel.
-			int fuel_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 2);
+			int fuel_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Engine);
 			 
 			float fuel_val = _selectedVehicleParams.fuel[fuel_lvl];
 			lbl_carstat_fuel.SetText(Localization.Localize("GARAGE_carinfo_fuel") + ":");
@@ -655,9 +655,8 @@ public class GarageGUI : GUIMenu
 				lbl_carstat_fuel_value.SetText(val_col + fuel_val);
 			}
 
-			float temp_val = _selectedVehicleParams.maxSpeed;
 			lbl_carstat_speed.SetText(Localization.Localize("GARAGE_carinfo_speed") + ":");
-			lbl_carstat_speed_value.SetText(val_col + "" + temp_val);
+			lbl_carstat_speed_value.SetText(val_col + "" + _selectedVehicleParams.maxSpeed);
 
 			// Refresh components.
 			btn_play.gameObject.SetActive(hasVehicle && reachedVehilceLevel);
@@ -686,11 +685,11 @@ public class GarageGUI : GUIMenu
 			lbl_lock_level.gameObject.SetActive(!reachedVehilceLevel);
 			
 			// Progresses
-			int the_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 1);
+			int the_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Armor);
 			 
 			pb_upgrade_armor_lvl.Value = (float)the_lvl / (float)Vehicle.MAX_VEHICLE_UPGRADE;
 			
-			the_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 2);
+			the_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Engine);
 			 
 			pb_upgrade_fuel_lvl.Value = (float)the_lvl / (float)Vehicle.MAX_VEHICLE_UPGRADE;
 
@@ -757,8 +756,8 @@ public class GarageGUI : GUIMenu
 		private void InitUpgradePriceComponents()
 		{
 			Debug.Log("InitUpgradePriceComponents");
-			int upgrade_armor_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 1);
-			int upgrade_fuel_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 2);
+			int upgrade_armor_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Armor);
+			int upgrade_fuel_lvl = CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Engine);
 			
 			if (upgrade_armor_lvl >= Vehicle.MAX_VEHICLE_UPGRADE) {
 				ps_upgrade_armor_price.gameObject.SetActive(false);
@@ -985,9 +984,9 @@ public class GarageGUI : GUIMenu
 			Debug.Log("OnArmor");
 			if (!CGame.Instance.player.HasVehicle(_selectedVehicleParams.ID)) {
 				CGame.popupLayer.ShowInfoPopupGUI(Localization.Localize("POPUP_upgrade_own"));
-			} else if (CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 1)
+			} else if (CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Armor)
 				< Vehicle.MAX_VEHICLE_UPGRADE) {
-				if (CGame.Instance.player.UpgradeVehicle(_selectedVehicleParams.ID, 1)) {
+				if (CGame.Instance.player.UpgradeVehicle(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Armor)) {
 					SoundManager.Instance.Play2DSound(SoundManager.eSounds.Menu_Upgrade, SoundManager.Instance.transform);
 					
 					Refresh(false);
@@ -1024,9 +1023,9 @@ public class GarageGUI : GUIMenu
 			Debug.Log("OnFuel");
 			if (!CGame.Instance.player.HasVehicle(_selectedVehicleParams.ID)) {
 				CGame.popupLayer.ShowInfoPopupGUI(Localization.Localize("POPUP_upgrade_own"));
-			} else if (CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, 2)
+			} else if (CGame.Instance.player.GetVehicleUpgrade(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Engine)
 				< Vehicle.MAX_VEHICLE_UPGRADE) {
-				if (CGame.Instance.player.UpgradeVehicle(_selectedVehicleParams.ID, 2)) {
+				if (CGame.Instance.player.UpgradeVehicle(_selectedVehicleParams.ID, (int)Vehicle.eUpgradeType.Engine)) {
 					SoundManager.Instance.Play2DSound(SoundManager.eSounds.Menu_Upgrade, SoundManager.Instance.transform);
 					
 					Refresh(false);
