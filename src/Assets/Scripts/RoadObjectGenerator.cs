@@ -123,12 +123,12 @@ public class RoadObjectGenerator : MonoBehaviour
 
 				roadObjectList.Add(ro);
 
-				if (ro.type > RoadObject.eType.none && ro.type < RoadObject.eType.roadblock_spikestrips)
+				if (ro.type > RoadObject.eType.MIN_ZOMBIE && ro.type < RoadObject.eType.MAX_ZOMBIE)
 				{
 					zombieList.Add(ro);
 				}
 
-				if (ro.type > RoadObject.eType.roadblock_explodingbarrel && ro.type < RoadObject.eType.roadblock_weakbarrier)
+				if (ro.type > RoadObject.eType.MIN_EXPLOSIVE && ro.type < RoadObject.eType.MAX_EXPLOSIVE)
 				{
 					explosiveList.Add(ro);
 				}
@@ -455,7 +455,7 @@ public class RoadObjectGenerator : MonoBehaviour
 			
 			f = Random.value;
 			
-			bool isPowerup = (rope.type > RoadObject.eType.powerup_diesel_replacement && rope.type < RoadObject.eType.police_camera);
+			bool isPowerup = (rope.type > RoadObject.eType.MIN_POWERUP && rope.type < RoadObject.eType.MAX_POWERUP);
 			
 			if (isPowerup)
 			{
@@ -619,7 +619,7 @@ public class RoadObjectGenerator : MonoBehaviour
 	{
 		foreach (RoadObject ro in roadObjectList)
 		{
-			var isPowerup = (ro.type > RoadObject.eType.powerup_diesel_replacement && ro.type < RoadObject.eType.police_camera);
+			var isPowerup = (ro.type > RoadObject.eType.MIN_POWERUP && ro.type < RoadObject.eType.MAX_POWERUP);
 			if (ro.isActive && !isPowerup)
 			{
 				if (ro.transform.position.z - distance < 100)
@@ -695,12 +695,12 @@ public class RoadObjectGenerator : MonoBehaviour
 
 			roadObjectList.Add(nro);
 
-			if (nro.type > RoadObject.eType.none && nro.type < RoadObject.eType.roadblock_spikestrips)
+			if (nro.type > RoadObject.eType.MIN_ZOMBIE && nro.type < RoadObject.eType.MAX_ZOMBIE)
 			{
 				zombieList.Add(nro);
 			}
 
-			if (nro.type > RoadObject.eType.roadblock_explodingbarrel && nro.type < RoadObject.eType.roadblock_weakbarrier)
+			if (nro.type > RoadObject.eType.MIN_EXPLOSIVE && nro.type < RoadObject.eType.MAX_EXPLOSIVE)
 			{
 				explosiveList.Add(nro);
 			}
