@@ -836,11 +836,11 @@ public class Vehicle : MonoBehaviour {
 			Missions.OnEvent(Missions.eMissionType.HitObjectInBeastMode, (int)ro.type);
 		}
 		
-		if((int)ro.type < 301) {
+		if((int)ro.type < (int)RoadObject.eType.MIN_POWERUP) {
 			lastCollisionTime = Time.time;
 		}
 		
-        if((int)ro.type > 0 && (int)ro.type < 100) {
+        if((int)ro.type > (int)RoadObject.eType.MIN_ZOMBIE && (int)ro.type < (int)RoadObject.eType.MAX_ZOMBIE) {
 		    if(ro.zombie.isStorming) return;
 			
 			ParticleManager.Instance.MakeParticle( 
@@ -880,8 +880,8 @@ public class Vehicle : MonoBehaviour {
 					break;
 			}
 			
-		} else if( (int)ro.type > 101 && (int)ro.type < 200) {
-            if(Application.loadedLevel == 4) {
+		} else if( (int)ro.type > (int)RoadObject.eType.MIN_ROADBLOCK && (int)ro.type < (int)RoadObject.eType.MAX_ROADBLOCK) {
+            if(Application.loadedLevel == (int)Game.eLevel.WINTER) {
 				ParticleManager.Instance.MakeParticle( ParticleManager.eParticleType.fxSnowDustFromobjects, 
 					ro.transform.position + Vector3.up, transform.rotation, 1, vPhysics.currentSpeed * Random.Range(0.3f, 0.7f) );
 			}
@@ -920,7 +920,7 @@ public class Vehicle : MonoBehaviour {
 				
 				Gamelogic.GameMode().LoseCombo( false );
 			}
-		} else if((int)ro.type > 201 && (int)ro.type < 300) {
+		} else if((int)ro.type > (int)RoadObject.eType.MIN_EXPLOSIVE && (int)ro.type < (int)RoadObject.eType.MAX_EXPLOSIVE) {
 			if(CanLoseLife()) {
 				Gamelogic.GameMode().LoseCombo(false);
 			}
@@ -934,7 +934,7 @@ public class Vehicle : MonoBehaviour {
 			
 			ro.Deactivate();
 			
-        } else if( (int)ro.type > 301 && (int)ro.type < 400) {
+        } else if( (int)ro.type > (int)RoadObject.eType.MIN_POWERUP && (int)ro.type < (int)RoadObject.eType.MAX_POWERUP) {
             if(!IsDead || ro.type == RoadObject.eType.powerup_fuel) {
 				switch(ro.type) {
 					case RoadObject.eType.powerup_coin: 
