@@ -431,7 +431,7 @@ public class Vehicle : MonoBehaviour {
 		UpgrLevel_Armor = CGame.Instance.player.GetVehicleUpgrade(this.type, 1);
 		UpgrLevel_Fuel = CGame.Instance.player.GetVehicleUpgrade(this.type, 2);
 		
-		this._life = (int) (vParams.life[UpgrLevel_Armor]);
+		this._life = vParams.life[UpgrLevel_Armor];
 		this._fuel = vParams.fuel[UpgrLevel_Fuel];
 		this.IsInNitro = false;
 
@@ -487,9 +487,9 @@ public class Vehicle : MonoBehaviour {
 				StartCoroutine( CheckVehicleAlive() );
 				
 				if(CGame.menuLayer.hud != null) {
-					CGame.menuLayer.hud.SetArmor((int)(this._life), (int) vParams.life[UpgrLevel_Armor]);
-					CGame.menuLayer.hud.SetFuel((float)(this._fuel), vParams.fuel[UpgrLevel_Fuel]);
-					CGame.menuLayer.hud.SetNitro((float)(this._nitro), 100, this.IsInNitro);
+					CGame.menuLayer.hud.SetArmor(this._life, vParams.life[UpgrLevel_Armor]);
+					CGame.menuLayer.hud.SetFuel(this._fuel, vParams.fuel[UpgrLevel_Fuel]);
+					CGame.menuLayer.hud.SetNitro(this._nitro, 100, this.IsInNitro);
 					CGame.menuLayer.hud.SetAmmo(this.weapon != null ? this.weapon.Magazines : 0);
 				}
 			}
@@ -776,7 +776,7 @@ public class Vehicle : MonoBehaviour {
 				break;
 			case GameMode.eDeathType.out_of_life:
 				this._fuel = Mathf.Min( this._fuel+10, vParams.fuel[UpgrLevel_Fuel]);
-				this._life = (int) vParams.life[UpgrLevel_Armor];
+				this._life = vParams.life[UpgrLevel_Armor];
 				break;
 		}
 		
@@ -975,7 +975,7 @@ public class Vehicle : MonoBehaviour {
 					break;
 					case RoadObject.eType.powerup_repairkit: 
 						if(this._life < vParams.life[UpgrLevel_Armor]) {
-							this._life = (int) Mathf.Min(this._life + 3, vParams.life[UpgrLevel_Armor]);
+							this._life = Mathf.Min(this._life + 3, vParams.life[UpgrLevel_Armor]);
 						} else {
 							this._life += 1;
 						}
