@@ -120,13 +120,13 @@ public class GameMode
 
         switch(Application.loadedLevel)
         {
-            case 3:
+            case (int)Game.eLevel.DESERT:
                 friendsDistanceRecord2 = PluginManager.social.GetScores(eLeaderboard.Desert_Distance);
                 break;
-            case 2:
+            case (int)Game.eLevel.CITY:
                 friendsDistanceRecord2 = PluginManager.social.GetScores(eLeaderboard.City_Distance);
                 break;
-            case 4:
+            case (int)Game.eLevel.WINTER:
                 friendsDistanceRecord2 = PluginManager.social.GetScores(eLeaderboard.Winter_Distance);
                 break;
         }
@@ -439,17 +439,17 @@ public class GameMode
 
         switch (Application.loadedLevel)
         {
-            case 3:
+            case (int)Game.eLevel.DESERT:
                 PluginManager.social.SubmitScore(eLeaderboard.Desert_Distance, results.Distance);
                 PluginManager.social.SubmitScore(eLeaderboard.Desert_Score, results.Score);
                 PluginManager.social.SubmitScore(eLeaderboard.Desert_ZombiesKilled, results.Kills);
                 break;
-            case 2:
+            case (int)Game.eLevel.CITY:
                 PluginManager.social.SubmitScore(eLeaderboard.City_Distance, results.Distance);
                 PluginManager.social.SubmitScore(eLeaderboard.City_Score, results.Score);
                 PluginManager.social.SubmitScore(eLeaderboard.City_ZombiesKilled, results.Kills);
                 break;
-            case 4:
+            case (int)Game.eLevel.WINTER:
                 PluginManager.social.SubmitScore(eLeaderboard.Winter_Distance, results.Distance);
                 PluginManager.social.SubmitScore(eLeaderboard.Winter_Score, results.Score);
                 PluginManager.social.SubmitScore(eLeaderboard.Winter_ZombiesKilled, results.Kills);
