@@ -116,27 +116,27 @@ public class GameMode
             friendsDistanceRecord.Clear();
         }
 
-        List<Score> friendsDistanceRecord2 = null;
+        List<Score> leaderboardScores = null;
 
         switch(Application.loadedLevel)
         {
             case (int)Game.eLevel.DESERT:
-                friendsDistanceRecord2 = PluginManager.social.GetScores(eLeaderboard.Desert_Distance);
+                leaderboardScores = PluginManager.social.GetScores(eLeaderboard.Desert_Distance);
                 break;
             case (int)Game.eLevel.CITY:
-                friendsDistanceRecord2 = PluginManager.social.GetScores(eLeaderboard.City_Distance);
+                leaderboardScores = PluginManager.social.GetScores(eLeaderboard.City_Distance);
                 break;
             case (int)Game.eLevel.WINTER:
-                friendsDistanceRecord2 = PluginManager.social.GetScores(eLeaderboard.Winter_Distance);
+                leaderboardScores = PluginManager.social.GetScores(eLeaderboard.Winter_Distance);
                 break;
         }
 
-        if (friendsDistanceRecord2 == null)
+        if (leaderboardScores == null)
         {
             friendsDistanceRecord = new List<Score>();
         }
         else
-            friendsDistanceRecord = new List<Score>(friendsDistanceRecord2);
+            friendsDistanceRecord = new List<Score>(leaderboardScores);
 
         if (friendsDistanceRecord == null)
         {
@@ -335,14 +335,14 @@ public class GameMode
 
     public void OnExplosion(Vector3 pos, float radius, float intensity, bool isAffectCar)
     {
-        float intensity2 = (1.0f - (Vector3.Distance(vehicle.transform.position, pos) / radius)) * intensity;
+        float intensityAtVehicle = (1.0f - (Vector3.Distance(vehicle.transform.position, pos) / radius)) * intensity;
 
         if (isAffectCar)
         {
-            vehicle.OnExploded(intensity2);
+            vehicle.OnExploded(intensityAtVehicle);
         }
 
-        CameraLogic.Instance.ShakeImpulse(intensity2 * 0.0025f);
+        CameraLogic.Instance.ShakeImpulse(intensityAtVehicle * 0.0025f);
         roadObjectGenerator.OnExplosion(pos, radius, intensity);
     }
 
