@@ -42,8 +42,7 @@ public class RoadObject_ExplCar
 		{
 			case 0:
 
-                Vector3 g_vi = Gamelogic.GameMode().vehicle.Position;
-                if (Vector3.Distance(roadObject.transform.position, g_vi) < 120)
+                if (Vector3.Distance(roadObject.transform.position, Gamelogic.GameMode().vehicle.Position) < 120)
                 {
                     ParticleManager.Instance.MakeParticle(ParticleManager.eParticleType.fxGroundExplosion, roadObject.transform.position, 1f);
                     roadObject.collider.enabled = true;
