@@ -1019,12 +1019,12 @@ public class Player
 				
 				Hashtable hashTable = MiniJSON.JsonDecode(cloudData) as Hashtable;
 
-				int tempLv = level;
+				int localLevel = level;
 				if(hashTable["L"] != null) // Level
 				{
 					level = Mathf.Max(level, int.Parse(hashTable["L"].ToString()));
 				}
-				if(tempLv < level) {
+				if(localLevel < level) {
 					MissionData = (Hashtable)hashTable["MD"];
 				}
 				if(hashTable["C"] != null) // Cash
