@@ -291,51 +291,51 @@ public class Player
 	
 	private int ingameTutorialValue = 0;
 	public bool IngameTutorialStart {
-		get { return (ingameTutorialValue & (int)eTutorialFlags.start) == 1; }
+		get { return (ingameTutorialValue & (int)eTutorialFlags.start) == (int)eTutorialFlags.start; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 1 : ingameTutorialValue &= ~1;
+			ingameTutorialValue = value ? ingameTutorialValue |= (int)eTutorialFlags.start : ingameTutorialValue &= ~(int)eTutorialFlags.start;
 			SaveData();
 		}
 	}
 	public bool IngameTutorialCrash {
-		get { return (ingameTutorialValue & (int)eTutorialFlags.crash) ==2; }
+		get { return (ingameTutorialValue & (int)eTutorialFlags.crash) ==(int)eTutorialFlags.crash; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 2 : ingameTutorialValue &= ~2;
+			ingameTutorialValue = value ? ingameTutorialValue |= (int)eTutorialFlags.crash : ingameTutorialValue &= ~(int)eTutorialFlags.crash;
 			SaveData();
 		}
 	}
 	public bool IngameTutorialCombo {
-		get { return (ingameTutorialValue & (int)eTutorialFlags.combo) == 4; }
+		get { return (ingameTutorialValue & (int)eTutorialFlags.combo) == (int)eTutorialFlags.combo; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 4 : ingameTutorialValue &= ~4;
+			ingameTutorialValue = value ? ingameTutorialValue |= (int)eTutorialFlags.combo : ingameTutorialValue &= ~(int)eTutorialFlags.combo;
 			SaveData();
 		}
 	}
 	public bool IngameTutorialJumper {
-		get { return (ingameTutorialValue & (int)eTutorialFlags.jumper) == 8; }
+		get { return (ingameTutorialValue & (int)eTutorialFlags.jumper) == (int)eTutorialFlags.jumper; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 8 : ingameTutorialValue &= ~8;
+			ingameTutorialValue = value ? ingameTutorialValue |= (int)eTutorialFlags.jumper : ingameTutorialValue &= ~(int)eTutorialFlags.jumper;
 			SaveData();
 		}
 	}
 	public bool IngameTutorialLoseKey {
-		get { return (ingameTutorialValue & (int)eTutorialFlags.losekey) == 16; }
+		get { return (ingameTutorialValue & (int)eTutorialFlags.losekey) == (int)eTutorialFlags.losekey; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 16 : ingameTutorialValue &= ~16;
+			ingameTutorialValue = value ? ingameTutorialValue |= (int)eTutorialFlags.losekey : ingameTutorialValue &= ~(int)eTutorialFlags.losekey;
 			SaveData();
 		}
 	}
 	public bool IngameTutorialSteering {
-		get { return (ingameTutorialValue & (int)eTutorialFlags.steering) == 32; }
+		get { return (ingameTutorialValue & (int)eTutorialFlags.steering) == (int)eTutorialFlags.steering; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 32 : ingameTutorialValue &= ~32;
+			ingameTutorialValue = value ? ingameTutorialValue |= (int)eTutorialFlags.steering : ingameTutorialValue &= ~(int)eTutorialFlags.steering;
 			SaveData();
 		}
 	}
 	public bool IngameTutorialBeastMode {
-		get { return (ingameTutorialValue & (int)eTutorialFlags.beastmode) == 64; }
+		get { return (ingameTutorialValue & (int)eTutorialFlags.beastmode) == (int)eTutorialFlags.beastmode; }
 		set {
-			ingameTutorialValue = value ? ingameTutorialValue |= 64 : ingameTutorialValue &= ~64;
+			ingameTutorialValue = value ? ingameTutorialValue |= (int)eTutorialFlags.beastmode : ingameTutorialValue &= ~(int)eTutorialFlags.beastmode;
 			SaveData();
 		}
 	}
