@@ -1055,14 +1055,14 @@ public class Missions
         /// <summary>
         /// Distance since last hit
         /// </summary>
-        private float tmpProgress;
+        private float distanceSinceLastHit;
 
         public MissionDontHitRoadObjectForXMeters(eMissionType type, float goal, RoadObject.eType _minType, RoadObject.eType _maxType, Vehicle.eVehicleID vehicle, Map.eMapId map, int skipValue)
             : base (type, goal, true, vehicle, map, skipValue)
         {
             minType = _minType;
             maxType = _maxType;
-            tmpProgress = 0;
+            distanceSinceLastHit = 0;
             info = GetDescriptionTemplate(type);
             info = info.Replace("{0}", GetRoadObjectName(minType, maxType));
             info = info.Replace("{1}", this.goal.ToString());
@@ -1078,8 +1078,8 @@ public class Missions
             
             if (vehicle == currentVehicle && map == currentMap)
             {
-                tmpProgress += value;
-                progress = Mathf.Max(tmpProgress, progress);
+                distanceSinceLastHit += value;
+                progress = Mathf.Max(distanceSinceLastHit, progress);
             }
             if (IsCompleted())
             {
@@ -1092,14 +1092,14 @@ public class Missions
         {
             if (!IsCompleted() && roadObject <= maxType && roadObject >= minType)
             {
-                tmpProgress = 0;
+                distanceSinceLastHit = 0;
             }
         }
 
         public override void EndRun()
         {
             base.EndRun();
-            tmpProgress = 0;
+            distanceSinceLastHit = 0;
         }
 
         public override void Skip() // Fakes that the right value has been hit (Used in test mode and through skipping for coins)
