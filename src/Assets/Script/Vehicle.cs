@@ -431,7 +431,7 @@ public class Vehicle : MonoBehaviour {
 		UpgrLevel_Armor = CGame.Instance.player.GetVehicleUpgrade(this.type, 1);
 		UpgrLevel_Fuel = CGame.Instance.player.GetVehicleUpgrade(this.type, 2);
 		
-		this._life = (int) (vParams.life[UpgrLevel_Armor]);
+		this._life = vParams.life[UpgrLevel_Armor];
 		this._fuel = vParams.fuel[UpgrLevel_Fuel];
 		this.IsInNitro = false;
 
@@ -487,9 +487,9 @@ public class Vehicle : MonoBehaviour {
 				StartCoroutine( CheckVehicleAlive() );
 				
 				if(CGame.menuLayer.hud != null) {
-					CGame.menuLayer.hud.SetArmor((int)(this._life), (int) vParams.life[UpgrLevel_Armor]);
-					CGame.menuLayer.hud.SetFuel((float)(this._fuel), vParams.fuel[UpgrLevel_Fuel]);
-					CGame.menuLayer.hud.SetNitro((float)(this._nitro), 100, this.IsInNitro);
+					CGame.menuLayer.hud.SetArmor(this._life, vParams.life[UpgrLevel_Armor]);
+					CGame.menuLayer.hud.SetFuel(this._fuel, vParams.fuel[UpgrLevel_Fuel]);
+					CGame.menuLayer.hud.SetNitro(this._nitro, 100, this.IsInNitro);
 					CGame.menuLayer.hud.SetAmmo(this.weapon != null ? this.weapon.Magazines : 0);
 				}
 			}
@@ -776,7 +776,7 @@ public class Vehicle : MonoBehaviour {
 				break;
 			case GameMode.eDeathType.out_of_life:
 				this._fuel = Mathf.Min( this._fuel+10, vParams.fuel[UpgrLevel_Fuel]);
-				this._life = (int) vParams.life[UpgrLevel_Armor];
+				this._life = vParams.life[UpgrLevel_Armor];
 				break;
 		}
 		
@@ -836,11 +836,11 @@ public class Vehicle : MonoBehaviour {
 			Missions.OnEvent(Missions.eMissionType.HitObjectInBeastMode, (int)ro.type);
 		}
 		
-		if((int)ro.type < 301) {
+		if((int)ro.type < (int)RoadObject.eType.MIN_POWERUP) {
 			lastCollisionTime = Time.time;
 		}
 		
-        if((int)ro.type > 0 && (int)ro.type < 100) {
+        if((int)ro.type > (int)RoadObject.eType.MIN_ZOMBIE && (int)ro.type < (int)RoadObject.eType.MAX_ZOMBIE) {
 		    if(ro.zombie.isStorming) return;
 			
 			ParticleManager.Instance.MakeParticle( 
@@ -880,8 +880,8 @@ public class Vehicle : MonoBehaviour {
 					break;
 			}
 			
-		} else if( (int)ro.type > 101 && (int)ro.type < 200) {
-            if(Application.loadedLevel == 4) {
+		} else if( (int)ro.type > (int)RoadObject.eType.MIN_ROADBLOCK && (int)ro.type < (int)RoadObject.eType.MAX_ROADBLOCK) {
+            if(Application.loadedLevel == (int)Game.eLevel.WINTER) {
 				ParticleManager.Instance.MakeParticle( ParticleManager.eParticleType.fxSnowDustFromobjects, 
 					ro.transform.position + Vector3.up, transform.rotation, 1, vPhysics.currentSpeed * Random.Range(0.3f, 0.7f) );
 			}
@@ -920,7 +920,7 @@ public class Vehicle : MonoBehaviour {
 				
 				Gamelogic.GameMode().LoseCombo( false );
 			}
-		} else if((int)ro.type > 201 && (int)ro.type < 300) {
+		} else if((int)ro.type > (int)RoadObject.eType.MIN_EXPLOSIVE && (int)ro.type < (int)RoadObject.eType.MAX_EXPLOSIVE) {
 			if(CanLoseLife()) {
 				Gamelogic.GameMode().LoseCombo(false);
 			}
@@ -934,7 +934,7 @@ public class Vehicle : MonoBehaviour {
 			
 			ro.Deactivate();
 			
-        } else if( (int)ro.type > 301 && (int)ro.type < 400) {
+        } else if( (int)ro.type > (int)RoadObject.eType.MIN_POWERUP && (int)ro.type < (int)RoadObject.eType.MAX_POWERUP) {
             if(!IsDead || ro.type == RoadObject.eType.powerup_fuel) {
 				switch(ro.type) {
 					case RoadObject.eType.powerup_coin: 
@@ -975,7 +975,7 @@ public class Vehicle : MonoBehaviour {
 					break;
 					case RoadObject.eType.powerup_repairkit: 
 						if(this._life < vParams.life[UpgrLevel_Armor]) {
-							this._life = (int) Mathf.Min(this._life + 3, vParams.life[UpgrLevel_Armor]);
+							this._life = Mathf.Min(this._life + 3, vParams.life[UpgrLevel_Armor]);
 						} else {
 							this._life += 1;
 						}

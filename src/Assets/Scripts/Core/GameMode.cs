@@ -116,27 +116,27 @@ public class GameMode
             friendsDistanceRecord.Clear();
         }
 
-        List<Score> friendsDistanceRecord2 = null;
+        List<Score> leaderboardScores = null;
 
         switch(Application.loadedLevel)
         {
-            case 3:
-                friendsDistanceRecord2 = PluginManager.social.GetScores(eLeaderboard.Desert_Distance);
+            case (int)Game.eLevel.DESERT:
+                leaderboardScores = PluginManager.social.GetScores(eLeaderboard.Desert_Distance);
                 break;
-            case 2:
-                friendsDistanceRecord2 = PluginManager.social.GetScores(eLeaderboard.City_Distance);
+            case (int)Game.eLevel.CITY:
+                leaderboardScores = PluginManager.social.GetScores(eLeaderboard.City_Distance);
                 break;
-            case 4:
-                friendsDistanceRecord2 = PluginManager.social.GetScores(eLeaderboard.Winter_Distance);
+            case (int)Game.eLevel.WINTER:
+                leaderboardScores = PluginManager.social.GetScores(eLeaderboard.Winter_Distance);
                 break;
         }
 
-        if (friendsDistanceRecord2 == null)
+        if (leaderboardScores == null)
         {
             friendsDistanceRecord = new List<Score>();
         }
         else
-            friendsDistanceRecord = new List<Score>(friendsDistanceRecord2);
+            friendsDistanceRecord = new List<Score>(leaderboardScores);
 
         if (friendsDistanceRecord == null)
         {
@@ -335,14 +335,14 @@ public class GameMode
 
     public void OnExplosion(Vector3 pos, float radius, float intensity, bool isAffectCar)
     {
-        float intensity2 = (1.0f - (Vector3.Distance(vehicle.transform.position, pos) / radius)) * intensity;
+        float intensityAtVehicle = (1.0f - (Vector3.Distance(vehicle.transform.position, pos) / radius)) * intensity;
 
         if (isAffectCar)
         {
-            vehicle.OnExploded(intensity2);
+            vehicle.OnExploded(intensityAtVehicle);
         }
 
-        CameraLogic.Instance.ShakeImpulse(intensity2 * 0.0025f);
+        CameraLogic.Instance.ShakeImpulse(intensityAtVehicle * 0.0025f);
         roadObjectGenerator.OnExplosion(pos, radius, intensity);
     }
 
@@ -439,17 +439,17 @@ public class GameMode
 
         switch (Application.loadedLevel)
         {
-            case 3:
+            case (int)Game.eLevel.DESERT:
                 PluginManager.social.SubmitScore(eLeaderboard.Desert_Distance, results.Distance);
                 PluginManager.social.SubmitScore(eLeaderboard.Desert_Score, results.Score);
                 PluginManager.social.SubmitScore(eLeaderboard.Desert_ZombiesKilled, results.Kills);
                 break;
-            case 2:
+            case (int)Game.eLevel.CITY:
                 PluginManager.social.SubmitScore(eLeaderboard.City_Distance, results.Distance);
                 PluginManager.social.SubmitScore(eLeaderboard.City_Score, results.Score);
                 PluginManager.social.SubmitScore(eLeaderboard.City_ZombiesKilled, results.Kills);
                 break;
-            case 4:
+            case (int)Game.eLevel.WINTER:
                 PluginManager.social.SubmitScore(eLeaderboard.Winter_Distance, results.Distance);
                 PluginManager.social.SubmitScore(eLeaderboard.Winter_Score, results.Score);
                 PluginManager.social.SubmitScore(eLeaderboard.Winter_ZombiesKilled, results.Kills);
